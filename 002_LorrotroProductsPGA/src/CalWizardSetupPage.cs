@@ -40,7 +40,7 @@ namespace Lorrotro.Products.PGA
         {
             // Changing the radio here can raise ZeroCalRadio_CheckedChanged, which already runs
             // ProcessCalPanel before the call below.
-            if (_ParentWizard.CalType == PGACalType.Zero)
+            if (_ParentWizard.CalType == PGACalType.LOW_CAL)
             {
                 ZeroCalRadio.Checked = true;
             }
@@ -77,12 +77,12 @@ namespace Lorrotro.Products.PGA
             if ((sender as RadioButton).Checked)
             {
                 SpanCalPanel.Visible = false;
-                _ParentWizard.CalType = PGACalType.Zero;
+                _ParentWizard.CalType = PGACalType.LOW_CAL;
             }
             else
             {
                 SpanCalPanel.Visible = true;
-                _ParentWizard.CalType = PGACalType.Span;
+                _ParentWizard.CalType = PGACalType.HIGH_CAL;
                 
             }
             ProcessCalPanel();

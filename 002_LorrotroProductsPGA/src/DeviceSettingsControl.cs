@@ -88,14 +88,14 @@ namespace Lorrotro.Products.PGA
 
 			SerialNumLbl.Text = Settings.SerialNum;
 
-			if (Settings.DeviceType != AspidaDeviceType.AD_AspidaMaster)
+			if (Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 			{
 				VersionLbl.Text = "Sub Aspida ";
-				if (PGABrand.HBR == Settings.Brand)
+				if (PGABrand.BRAND_HBOT == Settings.Brand)
 				{
 					VersionLbl.Text += "(HBOT) ";
 				}
-				if (PGABrand.ADM == Settings.Brand)
+				if (PGABrand.BRAND_ADM == Settings.Brand)
 				{
 					VersionLbl.Text += "(ADM) ";
 				}
@@ -111,7 +111,7 @@ namespace Lorrotro.Products.PGA
 				+ "." + Settings.DebugVersion.ToString();
 
 
-			if (Settings.DeviceType != AspidaDeviceType.AD_AspidaMaster)
+			if (Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 			{
 				groupBox4.Enabled = true;
 				AudioAlarmsCheck.Visible = true;

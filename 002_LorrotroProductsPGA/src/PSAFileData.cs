@@ -8,7 +8,7 @@ namespace Lorrotro.Products.PGA
     {
         #region Member Variables
 
-        private PGA400_Comms_DLL.UpgradeFileTargetDeviceEnum _TargetDevice;
+        private UpgradeFileTargetDeviceEnum _TargetDevice;
         private bool _IsFullFlashErase;
         private ushort _ThisVersionMajor;
         private ushort _ThisVersionMinor;
@@ -28,7 +28,7 @@ namespace Lorrotro.Products.PGA
         
         #region Public Properties
 
-        public PGA400_Comms_DLL.UpgradeFileTargetDeviceEnum TargetDevice
+        public UpgradeFileTargetDeviceEnum TargetDevice
         {
           get
           {

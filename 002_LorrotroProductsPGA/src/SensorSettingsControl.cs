@@ -67,7 +67,7 @@ namespace Lorrotro.Products.PGA
         /// <param name="_Settings">Current settings object</param>
         public void PopulatePrepairSensorPage(PGASettings _Settings)
         {
-            // Sensors[0] and Sensors[1] line up with PGASensorID.SENSOR1 and SENSOR2 as cast in
+            // Sensors[0] and Sensors[1] line up with PGASensorID.SENSOR_1 and SENSOR2 as cast in
             // the button handlers.
             if (_Settings.Sensors[0].Enabled)
             {
@@ -169,7 +169,7 @@ namespace Lorrotro.Products.PGA
             }
 
             // The serial number is shown only for sensors on the CAN data link.
-            if (DataLinkEnum_t.CAN == SensorSettings.SubSensorInfo.DataLink)
+            if (DataLinkEnum_t.DL_TYPE_SERIAL == SensorSettings.SubSensorInfo.DataLink)
             {
                 this.SensorSerNumLbl.Text = SensorSettings.SerialNumber;
                 this.SensorSerNumLbl.Visible = true;
@@ -294,7 +294,7 @@ namespace Lorrotro.Products.PGA
         #region Tab 1 (Prepare Sensor) - Event Handlers
 
         //Instance of currently selected sensor
-        private PGASensorID SelectedSensor = PGASensorID.SENSOR1;
+        private PGASensorID SelectedSensor = PGASensorID.SENSOR_1;
 
         private void Sensor1Button_Click(object sender, EventArgs e)
         {
@@ -307,7 +307,7 @@ namespace Lorrotro.Products.PGA
 
             // Must be set before PopulateSensorControls, because selecting the first alarm there
             // runs RefreshAlarm, which reads SelectedSensor to pick the sensor's alarms.
-            this.SelectedSensor = PGASensorID.SENSOR1;
+            this.SelectedSensor = PGASensorID.SENSOR_1;
 
             //Populate the panel with selected sensor detals
             this.PopulateSensorControls(_Settings.Sensors[(int)this.SelectedSensor]);
@@ -324,7 +324,7 @@ namespace Lorrotro.Products.PGA
 
             // Must be set before PopulateSensorControls, because selecting the first alarm there
             // runs RefreshAlarm, which reads SelectedSensor to pick the sensor's alarms.
-            this.SelectedSensor = PGASensorID.SENSOR2;
+            this.SelectedSensor = PGASensorID.SENSOR_2;
 
             //Populate the panel with selected sensor detals
             this.PopulateSensorControls(_Settings.Sensors[(int)this.SelectedSensor]);
@@ -344,9 +344,9 @@ namespace Lorrotro.Products.PGA
             PGASettings _Settings = PGASettings.GetInstance;
 
             if (((RadioButton)sender).Checked)
-                _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.HIGH;
+                _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.HIGH_GOING;
             else
-                _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.LOW;
+                _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.LOW_GOING;
         }
 
         private void AlarmEnabledCheckBox_CheckedChanged(object sender, EventArgs e)
@@ -415,7 +415,7 @@ namespace Lorrotro.Products.PGA
                 this.SetControlRanges();
 
                 //Hilight current mode
-                if (PGAAlarmDirection.HIGH == _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction)
+                if (PGAAlarmDirection.HIGH_GOING == _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction)
                     this.AlarmHighRadio.Checked = true;
                 else
                     this.AlarmLowRadio.Checked = true;

@@ -301,7 +301,7 @@ namespace Lorrotro.Products.PGA.Comms
 
                     switch (Record.Type)
                     {
-                        case HexRecordType.EXTENDED_LINEAR:
+                        case HexRecordType.START_LINEAR_ADDRESS:
 
                             // Builds the base address from four data bytes, with the first byte as
                             // the most significant.
@@ -312,7 +312,7 @@ namespace Lorrotro.Products.PGA.Comms
 
                             break;
 
-                        case HexRecordType.EXTENDED_SEGMENT:
+                        case HexRecordType.EXTENDED_LINEAR_ADDRESS:
 
                             BaseAddress = Record.Data[0];
                             BaseAddress = BaseAddress << 8;

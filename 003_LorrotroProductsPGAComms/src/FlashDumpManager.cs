@@ -67,7 +67,7 @@ namespace Lorrotro.Products.PGA.Comms
         /// </summary>
         List<Byte> _DataByteList = new List<byte>();
         String _ErrorMessage = "";
-        FlashReadMechanic _ReadMechanic = FlashReadMechanic.R_COMMAND;
+        FlashReadMechanic _ReadMechanic = FlashReadMechanic.POLL;
 
 
 
@@ -373,7 +373,7 @@ namespace Lorrotro.Products.PGA.Comms
             try
             {
 
-                if ( FlashReadMechanic.R_COMMAND == _ReadMechanic)
+                if ( FlashReadMechanic.POLL == _ReadMechanic)
                 {
                     Data = PGAFlashReader.ReadFlash(_Port, Params.Location, Params.ReadAddress, Params.NoOfBytes);
                 }

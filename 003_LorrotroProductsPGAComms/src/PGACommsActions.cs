@@ -102,10 +102,10 @@ namespace Lorrotro.Products.PGA.Comms
 			{
 				Settings.AnalogSensors[(int)cnt].ADCChannel = ReadAnalogueSource(Port,cnt);
 				Settings.AnalogSensors[(int)cnt].Enabled = ReadAnalogOptions(Port,cnt);
-				Settings.AnalogSensors[(int)cnt].IdealLine[0] = ReadAnalogueIdealLine(Port,cnt,PGACalpointID.PGA_CALPOINT1);
-				Settings.AnalogSensors[(int)cnt].IdealLine[1] = ReadAnalogueIdealLine(Port,cnt,PGACalpointID.PGA_CALPOINT2);
-				Settings.AnalogSensors[(int)cnt].LowerBound = ReadAnalogueBoundLine(Port,cnt,PGAAnalogBounds.PGA_LOWER_BOUND);
-				Settings.AnalogSensors[(int)cnt].UpperBound = ReadAnalogueBoundLine(Port,cnt,PGAAnalogBounds.PGA_UPPER_BOUND);
+				Settings.AnalogSensors[(int)cnt].IdealLine[0] = ReadAnalogueIdealLine(Port,cnt,PGACalpointID.CALPOINT_LO);
+				Settings.AnalogSensors[(int)cnt].IdealLine[1] = ReadAnalogueIdealLine(Port,cnt,PGACalpointID.CALPOINT_HI);
+				Settings.AnalogSensors[(int)cnt].LowerBound = ReadAnalogueBoundLine(Port,cnt,PGAAnalogBounds.LOWER_BOUND);
+				Settings.AnalogSensors[(int)cnt].UpperBound = ReadAnalogueBoundLine(Port,cnt,PGAAnalogBounds.UPPER_BOUND);
 			}		
 		}
 
@@ -122,7 +122,7 @@ namespace Lorrotro.Products.PGA.Comms
 				Settings.Sensors[(int)cnt] = ReadSensorSettings(Port,cnt);
 				// The domain, range, sub-sensor and calibration-point reads are sent only to
 				// non-HOSP_PGA device types. On a HOSP_PGA those messages are never sent.
-				if(Settings.DeviceType != AspidaDeviceType.HOSP_PGA)
+				if(Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 				{
 					Settings.Sensors[(int)cnt].CalibDomain = ReadCalibDomain(Port,cnt);
 					Settings.Sensors[(int)cnt].OutputDomain = ReadOutputDomain(Port,cnt);
@@ -153,10 +153,10 @@ namespace Lorrotro.Products.PGA.Comms
 				}
 				// Four alarms per sensor, read for every device type. Array slots 0 to 3 map to
 				// PGA_ALARM1 to PGA_ALARM4.
-				Settings.Sensors[(int)cnt].Alarms[0] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM1);
-				Settings.Sensors[(int)cnt].Alarms[1] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM2);
-				Settings.Sensors[(int)cnt].Alarms[2] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM3);
-				Settings.Sensors[(int)cnt].Alarms[3] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM4);
+				Settings.Sensors[(int)cnt].Alarms[0] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_1);
+				Settings.Sensors[(int)cnt].Alarms[1] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_2);
+				Settings.Sensors[(int)cnt].Alarms[2] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_3);
+				Settings.Sensors[(int)cnt].Alarms[3] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_4);
 
 				// Both due dates arrive as RTC counters and are converted by PGADateTime. A reply
 				// with a bad checksum leaves the DateTime default value in place.
@@ -179,7 +179,7 @@ namespace Lorrotro.Products.PGA.Comms
 				// Sent first for each sensor, ahead of its domains, ranges, calibration points and
 				// alarms.
 				WriteSensorSettings(Port,cnt,Settings.Sensors[(int)cnt]);
-				if(Settings.DeviceType != AspidaDeviceType.HOSP_PGA)
+				if(Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 				{
 					WriteCalibDomain(Port,cnt,Settings.Sensors[(int)cnt].CalibDomain);
 					WriteOutputDomain(Port,cnt,Settings.Sensors[(int)cnt].OutputDomain);
@@ -206,10 +206,10 @@ namespace Lorrotro.Products.PGA.Comms
 
 				// Alarms are written for every device type, including HOSP_PGA. This matches the
 				// read side, which also reads alarms for all types.
-				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM1,Settings.Sensors[(int)cnt].Alarms[0]);
-				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM2,Settings.Sensors[(int)cnt].Alarms[1]);
-				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM3,Settings.Sensors[(int)cnt].Alarms[2]);
-				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.PGA_ALARM4,Settings.Sensors[(int)cnt].Alarms[3]);
+				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_1,Settings.Sensors[(int)cnt].Alarms[0]);
+				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_2,Settings.Sensors[(int)cnt].Alarms[1]);
+				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_3,Settings.Sensors[(int)cnt].Alarms[2]);
+				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_4,Settings.Sensors[(int)cnt].Alarms[3]);
 			}
 			
 		}
@@ -237,10 +237,10 @@ namespace Lorrotro.Products.PGA.Comms
 			{
 				WriteAnalogueSource(Port,cnt,Settings.AnalogSensors[(int)cnt].ADCChannel);
 				WriteAnalogOptions(Port,cnt,Settings.AnalogSensors[(int)cnt].Enabled);
-				WriteAnalogueIdealLine(Port,cnt,PGACalpointID.PGA_CALPOINT1,Settings.AnalogSensors[(int)cnt].IdealLine[0]);
-				WriteAnalogueIdealLine(Port,cnt,PGACalpointID.PGA_CALPOINT2,Settings.AnalogSensors[(int)cnt].IdealLine[1]);
-				WriteAnalogueBoundLine(Port,cnt,PGAAnalogBounds.PGA_LOWER_BOUND,Settings.AnalogSensors[(int)cnt].LowerBound);
-				WriteAnalogueBoundLine(Port,cnt,PGAAnalogBounds.PGA_UPPER_BOUND,Settings.AnalogSensors[(int)cnt].UpperBound);
+				WriteAnalogueIdealLine(Port,cnt,PGACalpointID.CALPOINT_LO,Settings.AnalogSensors[(int)cnt].IdealLine[0]);
+				WriteAnalogueIdealLine(Port,cnt,PGACalpointID.CALPOINT_HI,Settings.AnalogSensors[(int)cnt].IdealLine[1]);
+				WriteAnalogueBoundLine(Port,cnt,PGAAnalogBounds.LOWER_BOUND,Settings.AnalogSensors[(int)cnt].LowerBound);
+				WriteAnalogueBoundLine(Port,cnt,PGAAnalogBounds.UPPER_BOUND,Settings.AnalogSensors[(int)cnt].UpperBound);
 			}		
 		}
 
@@ -273,7 +273,7 @@ namespace Lorrotro.Products.PGA.Comms
 				}
 				catch
 				{
-					Settings.DeviceType = AspidaDeviceType.HOSP_PGA;
+					Settings.DeviceType = AspidaDeviceType.ASPIDA_HOSPITATLITY;
 				}
 				Settings.SerialNum = ReadSerialNumber(Port);
 				// All three user slots 0 to 2 are read here. WriteAllDeviceSettings writes back
@@ -283,7 +283,7 @@ namespace Lorrotro.Products.PGA.Comms
 				Settings.Brand = ReadBrand(Port);
 				Settings.ManDownEnabled = ReadMandownStatus(Port);
 				Settings.GlobalAlarmSettings = ReadGlobalAlarmOptions(Port);
-				if(Settings.DeviceType != AspidaDeviceType.HOSP_PGA)
+				if(Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 				{
 					Settings.LogRate = ReadLoggingRate(Port);
 					Settings.TechLogging = ReadTechLogging(Port);
@@ -303,7 +303,7 @@ namespace Lorrotro.Products.PGA.Comms
 				// The defaults are applied after the analog and serial reads but before
 				// ReadAllSensorSettings. Sensor data is therefore read after whatever these
 				// methods set.
-				if(Settings.DeviceType != AspidaDeviceType.HOSP_PGA)
+				if(Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 					Settings.SetSubDefaults();
 				else
 					Settings.SetHospitalityDefaults();
@@ -311,10 +311,10 @@ namespace Lorrotro.Products.PGA.Comms
 				// A sensor serial number is requested only when that sensor's sub-sensor info says
 				// it uses the serial data link. On HOSP_PGA that info comes from
 				// SetSensorDefaults, not from the device.
-				if(DataLinkEnum_t.SERIAL_DATA_LINK == Settings.Sensors[(int)PGASensorID.PGA_SENSOR_1].SubSensorInfo.DataLink)
-					Settings.Sensors[(int)PGASensorID.PGA_SENSOR_1].SerialNumber = ReadSensorSerialNumber(Port,PGASensorID.PGA_SENSOR_1);
-				if(DataLinkEnum_t.SERIAL_DATA_LINK == Settings.Sensors[(int)PGASensorID.PGA_SENSOR_2].SubSensorInfo.DataLink)
-					Settings.Sensors[(int)PGASensorID.PGA_SENSOR_2].SerialNumber = ReadSensorSerialNumber(Port,PGASensorID.PGA_SENSOR_2);
+				if(DataLinkEnum_t.DL_TYPE_SERIAL == Settings.Sensors[(int)PGASensorID.SENSOR_1].SubSensorInfo.DataLink)
+					Settings.Sensors[(int)PGASensorID.SENSOR_1].SerialNumber = ReadSensorSerialNumber(Port,PGASensorID.SENSOR_1);
+				if(DataLinkEnum_t.DL_TYPE_SERIAL == Settings.Sensors[(int)PGASensorID.SENSOR_2].SubSensorInfo.DataLink)
+					Settings.Sensors[(int)PGASensorID.SENSOR_2].SerialNumber = ReadSensorSerialNumber(Port,PGASensorID.SENSOR_2);
 
 			}
 			catch(Exception e)
@@ -349,7 +349,7 @@ namespace Lorrotro.Products.PGA.Comms
 				WriteBrand(Port,Settings.Brand);
 				WriteMandownStatus(Port,Settings.ManDownEnabled);
 				WriteGlobalAlarmOptions(Port,Settings.GlobalAlarmSettings);
-				if(Settings.DeviceType != AspidaDeviceType.HOSP_PGA)
+				if(Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 				{
 					WriteLoggingRate(Port,Settings.LogRate);
 					WriteTechLogMode(Port,Settings.TechLogging);		
@@ -677,7 +677,7 @@ namespace Lorrotro.Products.PGA.Comms
 		{
 			// PERCENT is only the pre-assignment value. A checksum failure throws, so it is never
 			// returned on that path.
-			PGAUnitType Domain = PGAUnitType.PERCENT;
+			PGAUnitType Domain = PGAUnitType.UNIT_TYPE_PERCENT;
 			try
 			{
 			
@@ -769,7 +769,7 @@ namespace Lorrotro.Products.PGA.Comms
 
 		public static PGAUnitType ReadOutputDomain(PGAPort Port, PGASensorID Sensor)
 		{
-			PGAUnitType Domain = PGAUnitType.PERCENT;
+			PGAUnitType Domain = PGAUnitType.UNIT_TYPE_PERCENT;
 			try
 			{
 			
@@ -1422,7 +1422,7 @@ namespace Lorrotro.Products.PGA.Comms
 
 		public static PGADomainType ReadEngineeringDomain(PGAPort Port, PGASensorID Sensor)
 		{
-			PGADomainType Domain = PGADomainType.UNITS;
+			PGADomainType Domain = PGADomainType.DOMAIN_PERCENT;
 			try
 			{
 			
@@ -1838,7 +1838,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		public static PGALogFormatVersion ReadDataLogFormatVersion(PGAPort Port)
 		{
-			PGALogFormatVersion Version = PGALogFormatVersion.GENERAL;
+			PGALogFormatVersion Version = PGALogFormatVersion.VERSION_0;
 			string TXMessage = "";
 			try
 			{
@@ -1870,7 +1870,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		public static PGACalStatus ReadCalibrationStatus(PGAPort Port, PGASensorID Sensor)
 		{
-			PGACalStatus CalStatus = PGACalStatus.SENSING_SENSOR_NO_CAL_POINTS;
+			PGACalStatus CalStatus = PGACalStatus.CAL_UNKNOWN;
 			try
 			{
 			

@@ -703,7 +703,7 @@ namespace Lorrotro.Products.PGA.Comms
                 throw new ArgumentException("User ID is not a defined enumeration", "UserID");
 
             // Values at or above USER_ID_MAX are rejected even when the enum defines them.
-            if ((int)UserID >= (int)PGAUserID.USER_ID_MAX)
+            if ((int)UserID >= (int)PGAUserID.MAX_USERS)
                 throw new ArgumentException("Invalid user ID", "UserID");
 
             Message += "FF"; // Node address
@@ -723,10 +723,10 @@ namespace Lorrotro.Products.PGA.Comms
             if (false == Enum.IsDefined(typeof(PGAUserID), UserID))
                 throw new ArgumentException("User ID is not a defined enumeration", "UserID");
 
-            if ((int)UserID >= (int)PGAUserID.USER_ID_MAX)
+            if ((int)UserID >= (int)PGAUserID.MAX_USERS)
                 throw new ArgumentException("Invalid user ID", "UserID");
 
-            if (Username.Length > (int)Sizes.USER_NAME_MAX_LENGTH)
+            if (Username.Length > (int)PGASettings.MAX_USERNAME_LENGTH)
                 throw new ArgumentException("Username is longer than maximum allowed.");
 
             Message += "FF";
@@ -1021,7 +1021,7 @@ namespace Lorrotro.Products.PGA.Comms
 
             // PGA_SENSOR_CRC is passed by some other sensor commands in this class, but it is
             // refused for options.
-            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.PGA_SENSOR_CRC == Sensor))
+            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.MAX_SENSORS == Sensor))
                 throw new ApplicationException("Undefined sensor enumeration");
 
             Message += "FF";
@@ -1075,7 +1075,7 @@ namespace Lorrotro.Products.PGA.Comms
 
                 // PGA_CATALYTIC is rejected as well, even though it is a defined type.
                 if ((false == Enum.IsDefined(typeof(PGASensorType), (PGASensorType)OptionsByte))
-                    || (PGASensorType.PGA_CATALYTIC == (PGASensorType)OptionsByte))
+                    || (PGASensorType.TYPE_MAX == (PGASensorType)OptionsByte))
                     throw new ApplicationException("Invalid sensor type.");
 
                 RetVal.Type = (PGASensorType)OptionsByte;
@@ -1094,7 +1094,7 @@ namespace Lorrotro.Products.PGA.Comms
             string Message = "";
             byte OptionsByte = 0x00;
 
-            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.PGA_SENSOR_CRC == Sensor))
+            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.MAX_SENSORS == Sensor))
                 throw new ApplicationException("Undefined sensor enumeration");
 
             Message += "FF";
@@ -1133,10 +1133,10 @@ namespace Lorrotro.Products.PGA.Comms
         {
             string Message = "";
 
-            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.PGA_SENSOR_CRC == Sensor))
+            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.MAX_SENSORS == Sensor))
                 throw new ApplicationException("Undefined sensor enumeration");
 
-            if ((false == Enum.IsDefined(typeof(PGAAlarm), Alarm)) || (PGAAlarm.PGA_ALARM_IOVALUE == Alarm))
+            if ((false == Enum.IsDefined(typeof(PGAAlarm), Alarm)) || (PGAAlarm.ALARM_MAX == Alarm))
                 throw new ApplicationException("Undefined alarm enumeration");
 
             Message += "FF";
@@ -1155,10 +1155,10 @@ namespace Lorrotro.Products.PGA.Comms
             string Message = "";
             byte OptionsByte = 0x00;
 
-            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.PGA_SENSOR_CRC == Sensor))
+            if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.MAX_SENSORS == Sensor))
                 throw new ApplicationException("Undefined sensor enumeration");
 
-            if ((false == Enum.IsDefined(typeof(PGAAlarm), Alarm)) || (PGAAlarm.PGA_ALARM_IOVALUE == Alarm))
+            if ((false == Enum.IsDefined(typeof(PGAAlarm), Alarm)) || (PGAAlarm.ALARM_MAX == Alarm))
                 throw new ApplicationException("Undefined alarm enumeration");
 
             Message += "FF";
@@ -1173,7 +1173,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (true == Settings.Enabled) 
                 OptionsByte |= 0x01;
 
-            if (PGAAlarmDirection.GAS_RISING == Settings.Direction) 
+            if (PGAAlarmDirection.HIGH_GOING == Settings.Direction) 
                 OptionsByte |= 0x02;
 
             if (true == Settings.TWAType) 
@@ -1185,7 +1185,7 @@ namespace Lorrotro.Products.PGA.Comms
             // Hysteresis goes in the second float slot for falling alarms and the third slot for
             // rising alarms, and the other slot is sent as 0.0. The reader picks the slot to use
             // from the direction bit.
-            if (PGAAlarmDirection.GAS_RISING == Settings.Direction) 
+            if (PGAAlarmDirection.HIGH_GOING == Settings.Direction) 
             {
                 Message += Converter.IEEE32HexStringFromFloat(0.0F);
                 Message += Converter.IEEE32HexStringFromFloat(Settings.Hysteresis);
@@ -1226,9 +1226,9 @@ namespace Lorrotro.Products.PGA.Comms
 
 
                 if (0x00 == (OptionsByte & 0x02))
-                    RetVal.Direction = PGAAlarmDirection.GAS_FALLING;
+                    RetVal.Direction = PGAAlarmDirection.LOW_GOING;
                 else
-                    RetVal.Direction = PGAAlarmDirection.GAS_RISING;
+                    RetVal.Direction = PGAAlarmDirection.HIGH_GOING;
 
                 if (0x00 == (OptionsByte & 0x04)) 
                     RetVal.TWAType = false;
@@ -1238,7 +1238,7 @@ namespace Lorrotro.Products.PGA.Comms
                 RetVal.Setpoint = Converter.FloatFromIEEE32HexString(Message.Substring(8, 8));
                 // Rising alarms take hysteresis from the third float (index 24), falling alarms
                 // from the second (index 16). This matches GetSensorAlarmWriteMessage.
-                if (PGAAlarmDirection.GAS_RISING == RetVal.Direction)
+                if (PGAAlarmDirection.HIGH_GOING == RetVal.Direction)
                     RetVal.Hysteresis = Converter.FloatFromIEEE32HexString(Message.Substring(24, 8));
                 else
                     RetVal.Hysteresis = Converter.FloatFromIEEE32HexString(Message.Substring(16, 8));
@@ -1285,7 +1285,7 @@ namespace Lorrotro.Products.PGA.Comms
             Message += Converter.HexStringFromByte((Byte)Sensor);
 
             // Bit 0 selects a concentration calibration. Every other PGACalType sends 0x00.
-            if (PGACalType.PGA_CONC_CAL == CalType)
+            if (PGACalType.HIGH_CAL == CalType)
                 OptionsByte |= 0x01;
 
 
@@ -1344,7 +1344,7 @@ namespace Lorrotro.Products.PGA.Comms
 
         public static PGACalStatus GetCalStatusFromCalReadReply(string Message)
         {
-            PGACalStatus RetVal = PGACalStatus.PGA_CAL_STAT_UNDEFINED;
+            PGACalStatus RetVal = PGACalStatus.CAL_UNKNOWN;
             CalStatByteValidFlagValues ReadVal;
 
             if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
@@ -1357,22 +1357,22 @@ namespace Lorrotro.Products.PGA.Comms
             switch ((CalStatByteValidFlagValues)ReadVal)
             {
                 case CalStatByteValidFlagValues.CAL_IDLE:
-                    RetVal = PGACalStatus.PGA_CAL_STAT_IDLE;
+                    RetVal = PGACalStatus.CAL_IDLE;
                     break;
                 case CalStatByteValidFlagValues.CAL_PENDING:
-                    RetVal = PGACalStatus.PGA_CAL_STAT_PENDING;
+                    RetVal = PGACalStatus.CAL_PENDING;
                     break;
                 case CalStatByteValidFlagValues.CAL_SUCCESS:
-                    RetVal = PGACalStatus.PGA_CAL_STAT_COMPLETE;
+                    RetVal = PGACalStatus.CAL_SUCCESS;
                     break;
                 case CalStatByteValidFlagValues.CAL_FAULT_FAIL:
-                    RetVal = PGACalStatus.PGA_CAL_STAT_FAULTED;
+                    RetVal = PGACalStatus.CAL_FAULT_FAIL;
                     break;
                 case CalStatByteValidFlagValues.CAL_TIMEOUT_FAIL:
-                    RetVal = PGACalStatus.PGA_CAL_STAT_TIMEOUT;
+                    RetVal = PGACalStatus.CAL_TIMEOUT_FAIL;
                     break;
                 default:
-                    RetVal = PGACalStatus.PGA_CAL_STAT_UNDEFINED;
+                    RetVal = PGACalStatus.CAL_UNKNOWN;
                     break;
 
             }
@@ -1491,7 +1491,7 @@ namespace Lorrotro.Products.PGA.Comms
             string Message = "";
 
             if ((false == Enum.IsDefined(typeof(PGASensorID), SensorID)) || 
-                (PGASensorID.PGA_SENSOR_CRC == SensorID))
+                (PGASensorID.MAX_SENSORS == SensorID))
                 throw new ArgumentException("Invalid sensor enumeration.");
 
             Message += "FF";
@@ -1522,7 +1522,7 @@ namespace Lorrotro.Products.PGA.Comms
             string Message = "";
 
             if ((false == Enum.IsDefined(typeof(PGASensorID), SensorID)) || 
-                (PGASensorID.PGA_SENSOR_CRC == SensorID))
+                (PGASensorID.MAX_SENSORS == SensorID))
                 throw new ArgumentException("Invalid sensor enumeration.");
 
             Message += "FF";
@@ -1557,7 +1557,7 @@ namespace Lorrotro.Products.PGA.Comms
             string Message = "";
 
             if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || 
-                (PGASensorID.PGA_SENSOR_CRC == Sensor))
+                (PGASensorID.MAX_SENSORS == Sensor))
                 throw new ArgumentException("Invalid sensor enumeration.");
 
             Message += "FF"; // Node Addr
@@ -1665,7 +1665,7 @@ namespace Lorrotro.Products.PGA.Comms
 
         public static PGAUnitType GetSensorOutputDomainFromReply(string Message)
         {
-            PGAUnitType RetVal = PGAUnitType.PGA_UNIT_LAST;
+            PGAUnitType RetVal = PGAUnitType.MAX_UNIT_TYPES;
             byte Unit = 0;
 
             try
@@ -1826,7 +1826,7 @@ namespace Lorrotro.Products.PGA.Comms
 
         public static PGAUnitType GetSensorCalibDomainFromReply(string Message)
         {
-            PGAUnitType RetVal = PGAUnitType.PGA_UNIT_LAST;
+            PGAUnitType RetVal = PGAUnitType.MAX_UNIT_TYPES;
             byte Domain = 0;
 
             try
@@ -3474,7 +3474,7 @@ namespace Lorrotro.Products.PGA.Comms
 
         public static ADCChannelEnum_t GetAnalogSensorSourceFromReply(string Message)
         {
-            ADCChannelEnum_t RetVal = ADCChannelEnum_t.ADC_INVALID_CHANNEL;
+            ADCChannelEnum_t RetVal = ADCChannelEnum_t.NO_OF_ADC_CHANNELS;
             byte Source = 0;
 
             try

@@ -14,7 +14,7 @@ namespace Lorrotro.Products.PGA.Comms
       List<PGADeviceID> DeviceList = new List<PGADeviceID>();
       PGADeviceID PGADevice = null;
 
-      List<FT_DevInfo> FTDIDevList = FTDIPort.GetPortNames();
+      FT_DevInfo[] FTDIDevList = FTDIPort.GetPortNames();
       foreach (FT_DevInfo FTDIDevice in FTDIDevList)
       {
         //Asume we take the information from the FTDI chip 

@@ -14,7 +14,7 @@ namespace Lorrotro.Products.PGA.Comms
     public const uint PGAPID = 0x6001;
     public const string PGAPortName = "Lorrotro PGA";
 
-    private FT_DevInfo _FTDIInfo = null;
+    private FT_DevInfo _FTDIInfo;
     private bool _IsPGADevice = false;
 
     /// <summary>

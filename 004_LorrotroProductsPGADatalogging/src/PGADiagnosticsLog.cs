@@ -64,7 +64,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                     OutFile.Write("Enabled:\t" + Settings.Sensors[i].Enabled.ToString() + "\r\n");
                     OutFile.Write("Type:\t\t" + Settings.Sensors[i].Type.ToString() + "\r\n");
                     // A serial number is written only for TxSensor types.
-                    if(Settings.Sensors[i].Type == PGASensorType.TxSensor)
+                    if(Settings.Sensors[i].Type == PGASensorType.SENSOR_CO2)
                     {
                         OutFile.Write("Serial:\t\t" + Settings.Sensors[i].SerialNumber + "\r\n");
                     }
@@ -94,7 +94,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                     // The meaning of FaultID depends on the device type. On a Pga device it maps
                     // straight to PGAFaultID and FaultSource is ignored. On other devices
                     // FaultSource selects which enum to decode against.
-                    if (Settings.DeviceType == AspidaDeviceType.Pga)
+                    if (Settings.DeviceType == AspidaDeviceType.ASPIDA_HOSPITATLITY)
                     {
                         // An ID with no PGAFaultID member prints as its number. For example, 30
                         // gives "30 - 30".

@@ -78,7 +78,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 		}
 
         /// <summary>
-        /// Format version One uses the ...Version0 helpers, Two uses Version1, and Three uses
+        /// Format VERSION_0 uses the ...Version0 helpers, VERSION_1 uses Version1, and VERSION_2 uses
         /// Version2. Any other value throws.
         /// </summary>
         public String GetLogHeader(PGALogFormatVersion Version, PGASettings Settings)
@@ -87,13 +87,13 @@ namespace Lorrotro.Products.PGA.Datalogging
 
             switch (Version)
             {
-                case PGALogFormatVersion.One:
+                case PGALogFormatVersion.VERSION_0:
                     ret = this.GetLogHeaderFormatVersion0(Settings);
                     break;
-                case PGALogFormatVersion.Two:
+                case PGALogFormatVersion.VERSION_1:
                     ret = this.GetLogHeaderFormatVersion1(Settings);
                     break;
-                case PGALogFormatVersion.Three:
+                case PGALogFormatVersion.VERSION_2:
                     ret = this.GetLogHeaderFormatVersion2(Settings);
                     break;
                 default:
@@ -113,13 +113,13 @@ namespace Lorrotro.Products.PGA.Datalogging
 
             switch (Version)
             {
-                case PGALogFormatVersion.One:
+                case PGALogFormatVersion.VERSION_0:
                     ret = this.GetLogEntryFormatVersion0(Settings, Data);
                     break;
-                case PGALogFormatVersion.Two:
+                case PGALogFormatVersion.VERSION_1:
                     ret = this.GetLogEntryFormatVersion1(Settings, Data);
                     break;
-                case PGALogFormatVersion.Three:
+                case PGALogFormatVersion.VERSION_2:
                     ret = this.GetLogEntryFormatVersion2(Settings, Data);
                     break;
                 default:
@@ -319,7 +319,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                 switch (Settings.Sensors[0].Type)
                 {
-                    case PGASensorType.TxSensor:
+                    case PGASensorType.SENSOR_CO2:
                         LogEntry += ",";
                         WorkData[0] = Data[5];          // Instantaneous
                         WorkData[1] = Data[6];
@@ -337,7 +337,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
                         break;
 
-                    case PGASensorType.Oxygen:
+                    case PGASensorType.SENSOR_O2:
                         LogEntry += ",";
                         WorkData[0] = Data[5];          // Instantaneous
                         WorkData[1] = Data[6];
@@ -349,7 +349,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                     // Other sensors write no column at all, so the row has fewer fields than the
                     // header, which lists every enabled sensor.
-                    case PGASensorType.Other:
+                    default:
                         break;
                 }
             }
@@ -363,7 +363,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                 switch (Settings.Sensors[1].Type)
                 {
-                    case PGASensorType.TxSensor:
+                    case PGASensorType.SENSOR_CO2:
                         LogEntry += ",";
                         WorkData[0] = Data[13];          // Instantaneous
                         WorkData[1] = Data[14];
@@ -381,7 +381,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
                         break;
 
-                    case PGASensorType.Oxygen:
+                    case PGASensorType.SENSOR_O2:
                         // Instantaneous
                         LogEntry += ",";
                         WorkData[0] = Data[13];
@@ -392,7 +392,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
                         break;
 
-                    case PGASensorType.Other:
+                    default:
                         break;
                 }
             }
@@ -406,7 +406,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                 WorkData[1] = Data[22];
                 // The battery voltage is stored in hundredths. For example, 370 becomes 3.70 V,
                 // printed as "3.700".
-                SensorReading = (float)(Converter.UWORDFromBytes(WorkData) / 100f);
+                SensorReading = (float)(Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] }) / 100f);
                 LogEntry += SensorReading.ToString("F3", _Formatting);
 
                 // Core temperature
@@ -424,14 +424,14 @@ namespace Lorrotro.Products.PGA.Datalogging
                 WorkData[1] = Data[28];
                 // AlarmFlags is reused here only as a 16-bit holder. These values are raw ADC
                 // counts, not alarm flags.
-                AlarmFlags = Converter.UWORDFromBytes(WorkData);
+                AlarmFlags = Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] });
                 LogEntry += AlarmFlags.ToString();
 
                 // O2 thermistor ADC
                 LogEntry += ",";
                 WorkData[0] = Data[29];
                 WorkData[1] = Data[30];
-                AlarmFlags = Converter.UWORDFromBytes(WorkData);
+                AlarmFlags = Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] });
                 LogEntry += AlarmFlags.ToString();
             }
 
@@ -491,7 +491,7 @@ namespace Lorrotro.Products.PGA.Datalogging
             WorkData[1] = Data[22];
             // This is a single flag word. Bits 0-3 belong to sensor 1, bits 4-7 to sensor 2, and
             // bit 9 is man-down.
-            AlarmFlags = Converter.UWORDFromBytes(WorkData);
+            AlarmFlags = Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] });
 
             // Sensor 1
             if (Settings.Sensors[0].Enabled)
@@ -502,7 +502,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                 switch (Settings.Sensors[0].Type)
                 {
-                    case PGASensorType.TxSensor:
+                    case PGASensorType.SENSOR_CO2:
                         LogEntry += ",";
                         WorkData[0] = Data[5];          // Instantaneous
                         WorkData[1] = Data[6];
@@ -520,7 +520,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
                         break;
 
-                    case PGASensorType.Oxygen:
+                    case PGASensorType.SENSOR_O2:
                         LogEntry += ",";
                         WorkData[0] = Data[5];          // Instantaneous
                         WorkData[1] = Data[6];
@@ -535,7 +535,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                 // reading.
                 LogEntry += ",";
 
-                if (this.IsSensorAlarmActive(PGASensorID.Sensor1, AlarmFlags, out AlarmStr) == true)
+                if (this.IsSensorAlarmActive(PGASensorID.SENSOR_1, AlarmFlags, out AlarmStr) == true)
                 {
                     LogEntry += AlarmStr;
                 }
@@ -554,7 +554,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                 switch (Settings.Sensors[1].Type)
                 {
-                    case PGASensorType.TxSensor:
+                    case PGASensorType.SENSOR_CO2:
                         LogEntry += ",";
                         WorkData[0] = Data[13];          // Instantaneous
                         WorkData[1] = Data[14];
@@ -572,7 +572,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
                         break;
 
-                    case PGASensorType.Oxygen:
+                    case PGASensorType.SENSOR_O2:
                         // Instantaneous
                         LogEntry += ",";
                         WorkData[0] = Data[13];
@@ -587,7 +587,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                 // Add the alarm status
                 LogEntry += ",";
 
-                if (this.IsSensorAlarmActive(PGASensorID.Sensor2, AlarmFlags, out AlarmStr) == true)
+                if (this.IsSensorAlarmActive(PGASensorID.SENSOR_2, AlarmFlags, out AlarmStr) == true)
                 {
                     LogEntry += AlarmStr;
                 }
@@ -677,7 +677,7 @@ namespace Lorrotro.Products.PGA.Datalogging
             // Collect the alarm data
             WorkData[0] = Data[25];
             WorkData[1] = Data[26];
-            AlarmFlags = Converter.UWORDFromBytes(WorkData);
+            AlarmFlags = Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] });
 
             // Get the pressure
             WorkData[0] = Data[21];
@@ -721,7 +721,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                 // Append the alarm flags
                 LogEntry += ",";
-                if (this.IsSensorAlarmActive(PGASensorID.Sensor1, AlarmFlags, out AlarmStr) == true)
+                if (this.IsSensorAlarmActive(PGASensorID.SENSOR_1, AlarmFlags, out AlarmStr) == true)
                 {
                     LogEntry += AlarmStr;
                 }
@@ -765,7 +765,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
                 // Append alarm flags
                 LogEntry += ",";
-                if (this.IsSensorAlarmActive(PGASensorID.Sensor2, AlarmFlags, out AlarmStr) == true)
+                if (this.IsSensorAlarmActive(PGASensorID.SENSOR_2, AlarmFlags, out AlarmStr) == true)
                 {
                     LogEntry += AlarmStr;
                 }
@@ -816,7 +816,7 @@ namespace Lorrotro.Products.PGA.Datalogging
 
             switch (Sensor) 
             {
-                case PGASensorID.Sensor1 :
+                case PGASensorID.SENSOR_1 :
                     if ((AlarmFlags & 0x0001) != 0) 
                     {
                         HighestAlarmStr = "ALM_1";
@@ -839,7 +839,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                     }
                     break;
 
-                case PGASensorID.Sensor2 :
+                case PGASensorID.SENSOR_2 :
                     // Sensor 2 uses the same four checks shifted left by 4 bits.
                     if ((AlarmFlags & 0x0010) != 0) 
                     {

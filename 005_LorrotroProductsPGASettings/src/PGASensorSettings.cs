@@ -170,7 +170,7 @@ namespace Lorrotro.Products.PGA.Settings
         /// </summary>
         public void SetSensorDefaults()
         {
-            if (Type == PGASensorType.CO2)
+            if (Type == PGASensorType.SENSOR_CO2)
             {
                 // CO2 defaults
 

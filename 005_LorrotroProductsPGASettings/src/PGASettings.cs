@@ -51,7 +51,7 @@ namespace Lorrotro.Products.PGA.Settings
         bool _ScreenSaverEnabled = true;
         PGAGlobalAlarmSettings _GlobalAlarmSettings = new PGAGlobalAlarmSettings();
 
-        PGATypeSettings[] _TypeSettings = new PGATypeSettings[(byte)PGASensorType.SENSOR_TYPE_MAX];
+        PGATypeSettings[] _TypeSettings = new PGATypeSettings[(byte)PGASensorType.TYPE_MAX];
         PGASerialSensorSettings[] _SerialSensors = new PGASerialSensorSettings[MAX_NO_OF_SENSORS];
         PGAAnalogSensorSettings[] _AnalogSensors = new PGAAnalogSensorSettings[MAX_NO_OF_SENSORS];
         PGASensorSettings[] _Sensors = new PGASensorSettings[MAX_NO_OF_SENSORS];
@@ -345,24 +345,24 @@ namespace Lorrotro.Products.PGA.Settings
         {
             // The timespans are in seconds: 31536000 is 365 days, 7776000 is 90 days and 63072000
             // is two years. Zero is kept as stored.
-            TypeSettings[(Byte)PGASensorType.CO2].CalibTimespan = 31536000;
-            TypeSettings[(Byte)PGASensorType.CO2].ReplaceTimespan = 0;
-            TypeSettings[(Byte)PGASensorType.O2].CalibTimespan = 7776000;
-            TypeSettings[(Byte)PGASensorType.O2].ReplaceTimespan = 63072000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_CO2].CalibTimespan = 31536000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_CO2].ReplaceTimespan = 0;
+            TypeSettings[(Byte)PGASensorType.SENSOR_O2].CalibTimespan = 7776000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_O2].ReplaceTimespan = 63072000;
         }
 
         public void SetSubDefaults()
         {
             // The same as the hospitality set except that the O2 replacement period is one year,
             // and CO and H2S are also set.
-            TypeSettings[(Byte)PGASensorType.CO2].CalibTimespan = 31536000;
-            TypeSettings[(Byte)PGASensorType.CO2].ReplaceTimespan = 0;
-            TypeSettings[(Byte)PGASensorType.O2].CalibTimespan = 7776000;
-            TypeSettings[(Byte)PGASensorType.O2].ReplaceTimespan = 31536000;
-            TypeSettings[(Byte)PGASensorType.CO].CalibTimespan = 7776000;
-            TypeSettings[(Byte)PGASensorType.CO].ReplaceTimespan = 0;
-            TypeSettings[(Byte)PGASensorType.H2S].CalibTimespan = 7776000;
-            TypeSettings[(Byte)PGASensorType.H2S].ReplaceTimespan = 31536000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_CO2].CalibTimespan = 31536000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_CO2].ReplaceTimespan = 0;
+            TypeSettings[(Byte)PGASensorType.SENSOR_O2].CalibTimespan = 7776000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_O2].ReplaceTimespan = 31536000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_CO].CalibTimespan = 7776000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_CO].ReplaceTimespan = 0;
+            TypeSettings[(Byte)PGASensorType.SENSOR_H2].CalibTimespan = 7776000;
+            TypeSettings[(Byte)PGASensorType.SENSOR_H2].ReplaceTimespan = 31536000;
         }
         #endregion
 
