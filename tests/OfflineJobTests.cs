@@ -6,8 +6,6 @@ using Lorrotro.Products.PGA.Settings;
 using Lorrotro.Utils.HexFileParser;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Lorrotro.Tests
 {
   public class OfflineJobTests

@@ -894,7 +894,7 @@ namespace Lorrotro.Comms.FTDI
       ASCIIEncoding asciiEncoding = new ASCIIEncoding();
       // The port name is the device description matched with FT_OPEN_BY_DESCRIPTION. The bytes
       // stay pinned only inside the fixed block.
-      byte[] bytes = asciiEncoding.GetBytes(_portname);
+      byte[] bytes = asciiEncoding.GetBytes(_portname + "\0");
       fixed (byte* numPtr1 = bytes)
       {
         lock (_MainLock)
@@ -961,7 +961,7 @@ namespace Lorrotro.Comms.FTDI
         throw new InvalidOperationException("the port is already open");
       ftStatus = FT_STATUS.FT_OTHER_ERROR;
       ASCIIEncoding asciiEncoding = new ASCIIEncoding();
-      byte[] bytes = asciiEncoding.GetBytes(SerialNum);
+      byte[] bytes = asciiEncoding.GetBytes(SerialNum + "\0");
       fixed (byte* numPtr1 = bytes)
       {
         lock (_MainLock)
