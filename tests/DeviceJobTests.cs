@@ -125,5 +125,90 @@ namespace Lorrotro.Tests
       PGACommsActions.ResetDevice(Port);
       Assert.Equal(AspidaDeviceType.ASPIDA_SUB, PGACommsActions.ReadDeviceType(Port));
     }
+
+    static string TempFile(byte[] data)
+    {
+      string path = Path.GetTempFileName();
+      File.WriteAllBytes(path, data);
+      return path;
+    }
+
+    static FlashDumpManager Dump(FlashDumpManager dump)
+    {
+      dump.Port = PGAPort.GetInstance;
+      dump.Location = PGAFlashReadMemoryLocation.EXTERNAL_FLASH;
+      if (dump.OutputType != FlashDumpOutputType.BYTE_LIST)
+        dump.DumpFilePath = Path.GetTempFileName();
+      dump.StartDump();
+      WaitFor(() => dump.DumpComplete || dump.DumpFailed);
+      Assert.Equal("", dump.ErrorMessage);
+      return dump;
+    }
+
+    [Fact]
+    public void DownloadsTheLogsToFilesAndAByteList()
+    {
+      byte[] records = new byte[64];
+      byte[] record = { 0x80, 0x51, 0x01, 0x00, 0x01, 0x00, 0x00, 0xA0, 0x3F, 0x00, 0x00, 0x00, 0x3F, 0x33, 0x33, 0xA7, 0x41,
+                        0, 0, 0, 0, 0x00, 0x40, 0x7D, 0x44, 0x01, 0x02 };
+      record.CopyTo(records, 0);
+      record.CopyTo(records, 32);
+      records[32] = 0xBC;
+      byte[] faults = { 0x80, 0x51, 0x01, 0x00, 0x03, 0x01, 0x07, 0x01, 0xBC, 0x51, 0x01, 0x00, 0x03, 0x00, 0x07, 0x01 };
+      Environment.SetEnvironmentVariable("FTD2XX_STUB_DATALOG", TempFile(records));
+      Environment.SetEnvironmentVariable("FTD2XX_STUB_FAULTLOG", TempFile(faults));
+      Connect();
+      PGASettings settings = PGACommsActions.ReadAllDeviceSettings(Port);
+      PGALogHeader data = PGACommsActions.ReadDataLogHeader(Port);
+      Assert.Equal(data.LogBlockBegin + 64, data.NewLogAddress);
+
+      FlashDumpManager binary = Dump(new FlashDumpManager { OutputType = FlashDumpOutputType.BINARY_FILE, StartAddress = data.LogBlockBegin, EndAddress = data.NewLogAddress - 1 });
+      Assert.Equal(records, File.ReadAllBytes(binary.DumpFilePath));
+
+      FlashDumpManager ascii = Dump(new FlashDumpManager { OutputType = FlashDumpOutputType.ASCII_FILE, StartAddress = data.LogBlockBegin + 32, EndAddress = data.NewLogAddress - 1 });
+      Assert.Contains("\r\n00000020 32 BC5101000100", File.ReadAllText(ascii.DumpFilePath));
+
+      FlashDumpManager csv = Dump(new FlashDumpManager { OutputType = FlashDumpOutputType.CSV_DATALOG_FILE, StartAddress = data.LogBlockBegin, EndAddress = data.NewLogAddress - 1,
+                                                         DeviceSettings = settings, LogFormatVersion = PGACommsActions.ReadDataLogFormatVersion(Port) });
+      string[] lines = File.ReadAllLines(csv.DumpFilePath);
+      Assert.Equal(3, lines.Length);
+      Assert.StartsWith("Date&Time,User ID,CO2(%),CO2 TWA(%),CO2 Alarm,O2(%)", lines[0]);
+      Assert.Equal("2000-01-02 00:01:00,ALICE,1.25,0.50,ALM_1,20.90,-,1013,ALM", lines[2]);
+
+      PGALogHeader header = PGACommsActions.ReadFaultLogHeader(Port);
+      FlashDumpManager list = Dump(new FlashDumpManager { OutputType = FlashDumpOutputType.BYTE_LIST, Readmechanic = FlashReadMechanic.DUMP, DownloadBlockSize = 12,
+                                                          LowerAddressBound = header.LogBlockBegin, UpperAddressBound = header.LogBlockEnd,
+                                                          StartAddress = header.LogBlockBegin, EndAddress = header.NewLogAddress - 1 });
+      List<PGAFaultLogEntry> log = PGAFaultLogParser.GetFaultLogFromByteList(list.DataByteList);
+      Assert.Equal(2, log.Count);
+      Assert.True(log[1].FaultCleared);
+      Assert.Equal(7, log[0].FaultParameter);
+    }
+
+    [Fact]
+    public void UpdatesTheFirmware()
+    {
+      string hex = Path.GetTempFileName();
+      File.WriteAllText(hex, ":020000040800F2\n:10000000000102030405060708090A0B0C0D0E0F78\n:04001000AABBCCDDDE\n:0400000508000101ED\n:00000001FF\n");
+      BootloadManager update = new BootloadManager(Port, hex);
+      update.StartBootload();
+      WaitFor(() => update.Complete || update.Failed);
+      Assert.True(update.Complete);
+
+      Port.SetCommsMode(PGAPort.PGACommsMode.DEVICE_COMMS);
+      byte[] flash = PGAFlashReader.ReadFlash(Port, PGAFlashReadMemoryLocation.INTERNAL_FLASH, 0x08000000, 21);
+      Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 0xAA, 0xBB, 0xCC, 0xDD, 0xFF }, flash);
+    }
+
+    [Fact]
+    public void ProgramsTheFTDIEeprom()
+    {
+      string serial = (1000000000 + DateTime.Now.Ticks % 1000000000).ToString();
+      Port.ConfigureFTDI_EEEPROM(serial);
+      Port.ResetFTDI();
+      Assert.True(FTDIPort.WaitForReconnectBySerial(serial, 1000));
+      Connect();
+      Assert.Equal(serial, Port.CurrentDeviceID.FTDISerialNumber);
+    }
   }
 }
