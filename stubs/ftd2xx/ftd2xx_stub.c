@@ -138,10 +138,11 @@ static void factory_settings(void)
         "SX00", "40A00000", "SX01", "41C80000", "SI00", "40A00000", "SI01", "41C80000",
         "SP00", "3D23D70A", "SP01", "41A73333", "SN00", "06CO2-01", "SN01", "05O2-01",
         "RS00", "42", "RS01", "43", "RO00", "01", "RO01", "00", NULL };
-    char due[9];
+    char now[9], due[9];
     for (int i = 0; plain[i]; i += 2) put(plain[i], plain[i + 1]);
+    snprintf(now, sizeof now, "%08X", rtc_now());
     snprintf(due, sizeof due, "%08X", rtc_now() + 31536000u);
-    put("OT", "00000000");
+    put("OT", now);
     for (int s = 0; s < 2; s++) {
         putf("00", "SK%02X", s); putf("00", "SU%02X", s); putf("00", "SE%02X", s);
         putf("00000000", "SR%02X", s); putf("00000000", "SH%02X", s);
