@@ -19,7 +19,7 @@ namespace Lorrotro.Tests
 
     public DeviceJobTests()
     {
-      Connect();
+      Connect(Port);
     }
 
     public void Dispose()
@@ -27,7 +27,7 @@ namespace Lorrotro.Tests
       Port.Disconnect();
     }
 
-    void Connect()
+    internal static void Connect(PGAPort Port)
     {
       PGADeviceManager.GetInstance().RefreshDeviceList();
       PGADeviceID unit = PGADeviceManager.GetInstance().AvailablePGADeviceList.Find(d => d.IsPGADevice);
@@ -157,7 +157,7 @@ namespace Lorrotro.Tests
       byte[] faults = { 0x80, 0x51, 0x01, 0x00, 0x03, 0x01, 0x07, 0x01, 0xBC, 0x51, 0x01, 0x00, 0x03, 0x00, 0x07, 0x01 };
       Environment.SetEnvironmentVariable("FTD2XX_STUB_DATALOG", TempFile(records));
       Environment.SetEnvironmentVariable("FTD2XX_STUB_FAULTLOG", TempFile(faults));
-      Connect();
+      Connect(Port);
       PGASettings settings = PGACommsActions.ReadAllDeviceSettings(Port);
       PGALogHeader data = PGACommsActions.ReadDataLogHeader(Port);
       Assert.Equal(data.LogBlockBegin + 64, data.NewLogAddress);
@@ -207,7 +207,7 @@ namespace Lorrotro.Tests
       Port.ConfigureFTDI_EEEPROM(serial);
       Port.ResetFTDI();
       Assert.True(FTDIPort.WaitForReconnectBySerial(serial, 1000));
-      Connect();
+      Connect(Port);
       Assert.Equal(serial, Port.CurrentDeviceID.FTDISerialNumber);
     }
   }

@@ -20,9 +20,7 @@ namespace Lorrotro.Tests
 
     public ScreenTests()
     {
-      PGADeviceManager.GetInstance().RefreshDeviceList();
-      Port.Disconnect();
-      Port.Connect(PGADeviceManager.GetInstance().AvailablePGADeviceList.Find(d => d.IsPGADevice));
+      DeviceJobTests.Connect(Port);
       PGACommsActions.ReadAllDeviceSettings(Port);
     }
 

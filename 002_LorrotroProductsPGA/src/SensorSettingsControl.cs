@@ -168,7 +168,7 @@ namespace Lorrotro.Products.PGA
                 this.ResetSensorChngButton.Visible = false;
             }
 
-            // The serial number is shown only for sensors on the CAN data link.
+            // The serial number is shown only for sensors on the serial data link.
             if (DataLinkEnum_t.DL_TYPE_SERIAL == SensorSettings.SubSensorInfo.DataLink)
             {
                 this.SensorSerNumLbl.Text = SensorSettings.SerialNumber;

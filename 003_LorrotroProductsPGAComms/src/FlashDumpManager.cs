@@ -31,7 +31,7 @@ namespace Lorrotro.Products.PGA.Comms
         uint _UpperAddressBound = MAX_LOG_ADDRESS;
         /// <summary>
         /// Default block of 0x20 bytes, which is also the largest size StartDump accepts for
-        /// R_COMMAND reads into a file.
+        /// POLL reads into a file.
         /// </summary>
         int _DownloadBlockSize = 0x20;
         /// <summary>
@@ -196,7 +196,7 @@ namespace Lorrotro.Products.PGA.Comms
                 throw new ApplicationException("End address is outside of allowed address range.");
             }
 
-            // The size limit is only enforced when the result is written to a file with R_COMMAND;
+            // The size limit is only enforced when the result is written to a file with POLL;
             // the DUMP mechanic and byte-list output skip this check.
             if ((_DownloadBlockSize > 32) || (_DownloadBlockSize < 1))
             {
@@ -252,7 +252,7 @@ namespace Lorrotro.Products.PGA.Comms
             if ((_OutputType != FlashDumpOutputType.BYTE_LIST))
             {
                 // DUMP reads are allowed only into the byte list, so file output always uses
-                // R_COMMAND.
+                // POLL.
                 if( FlashReadMechanic.DUMP == _ReadMechanic )
                 {
                     throw new ApplicationException("Dump read cannot be used for this flash read type.");

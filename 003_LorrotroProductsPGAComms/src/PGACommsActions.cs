@@ -110,7 +110,7 @@ namespace Lorrotro.Products.PGA.Comms
 		}
 
 		/// <summary>
-		/// Reads both sensors. For the HOSP_PGA device type only the basic options, alarms and due
+		/// Reads both sensors. For the ASPIDA_HOSPITATLITY device type only the basic options, alarms and due
 		/// dates come from the device, and the remaining fields are filled by SetSensorDefaults.
 		/// </summary>
 		private static void ReadAllSensorSettings(PGAPort Port, PGASettings Settings)
@@ -121,7 +121,7 @@ namespace Lorrotro.Products.PGA.Comms
 				// lands on this new object, and whatever the previous entry held is dropped.
 				Settings.Sensors[(int)cnt] = ReadSensorSettings(Port,cnt);
 				// The domain, range, sub-sensor and calibration-point reads are sent only to
-				// non-HOSP_PGA device types. On a HOSP_PGA those messages are never sent.
+				// non-ASPIDA_HOSPITATLITY device types. On a ASPIDA_HOSPITATLITY those messages are never sent.
 				if(Settings.DeviceType != AspidaDeviceType.ASPIDA_HOSPITATLITY)
 				{
 					Settings.Sensors[(int)cnt].CalibDomain = ReadCalibDomain(Port,cnt);
@@ -146,13 +146,13 @@ namespace Lorrotro.Products.PGA.Comms
 				}
 				else
 				{
-					// On HOSP_PGA the fields skipped above come from SetSensorDefaults on the
+					// On ASPIDA_HOSPITATLITY the fields skipped above come from SetSensorDefaults on the
 					// object just returned by ReadSensorSettings. That includes SubSensorInfo,
 					// which ReadAllDeviceSettings later inspects.
 					Settings.Sensors[(int)cnt].SetSensorDefaults();
 				}
 				// Four alarms per sensor, read for every device type. Array slots 0 to 3 map to
-				// PGA_ALARM1 to PGA_ALARM4.
+				// ALARM_1 to ALARM_4.
 				Settings.Sensors[(int)cnt].Alarms[0] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_1);
 				Settings.Sensors[(int)cnt].Alarms[1] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_2);
 				Settings.Sensors[(int)cnt].Alarms[2] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_3);
@@ -204,7 +204,7 @@ namespace Lorrotro.Products.PGA.Comms
 					}
 				}
 
-				// Alarms are written for every device type, including HOSP_PGA. This matches the
+				// Alarms are written for every device type, including ASPIDA_HOSPITATLITY. This matches the
 				// read side, which also reads alarms for all types.
 				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_1,Settings.Sensors[(int)cnt].Alarms[0]);
 				WriteSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_2,Settings.Sensors[(int)cnt].Alarms[1]);
@@ -265,7 +265,7 @@ namespace Lorrotro.Products.PGA.Comms
 				Settings.ReleaseVersion = Release;
 				Settings.DebugVersion = Debug;
 				// The inner catch swallows any failure of the device-type read, including a
-				// checksum error or a timeout after retries. Such a device is treated as HOSP_PGA,
+				// checksum error or a timeout after retries. Such a device is treated as ASPIDA_HOSPITATLITY,
 				// which means the reduced read path is taken.
 				try
 				{
@@ -295,7 +295,7 @@ namespace Lorrotro.Products.PGA.Comms
 						Settings.ScreenSaverEnabled = ReadScreensaverStatus(Port);
 					else
 						   Settings.ScreenSaverEnabled = true;
-					// Analog sensors are read before serial sensors, and both only on non-HOSP_PGA
+					// Analog sensors are read before serial sensors, and both only on non-ASPIDA_HOSPITATLITY
 					// device types.
 					ReadAllAnalogSensorSettings(Port,Settings);
 					ReadAllSerialSensorSettings(Port,Settings);
@@ -309,7 +309,7 @@ namespace Lorrotro.Products.PGA.Comms
 					Settings.SetHospitalityDefaults();
 				ReadAllSensorSettings(Port,Settings);
 				// A sensor serial number is requested only when that sensor's sub-sensor info says
-				// it uses the serial data link. On HOSP_PGA that info comes from
+				// it uses the serial data link. On ASPIDA_HOSPITATLITY that info comes from
 				// SetSensorDefaults, not from the device.
 				if(DataLinkEnum_t.DL_TYPE_SERIAL == Settings.Sensors[(int)PGASensorID.SENSOR_1].SubSensorInfo.DataLink)
 					Settings.Sensors[(int)PGASensorID.SENSOR_1].SerialNumber = ReadSensorSerialNumber(Port,PGASensorID.SENSOR_1);
@@ -1772,7 +1772,7 @@ namespace Lorrotro.Products.PGA.Comms
 
 		/// <summary>
 		/// Any failure throws, including a bad checksum. ReadAllDeviceSettings catches this and
-		/// assumes HOSP_PGA.
+		/// assumes ASPIDA_HOSPITATLITY.
 		/// </summary>
 		public static AspidaDeviceType ReadDeviceType(PGAPort Port)
 		{

@@ -1019,7 +1019,7 @@ namespace Lorrotro.Products.PGA.Comms
         {
             string Message = "";
 
-            // PGA_SENSOR_CRC is passed by some other sensor commands in this class, but it is
+            // MAX_SENSORS is passed by some other sensor commands in this class, but it is
             // refused for options.
             if ((false == Enum.IsDefined(typeof(PGASensorID), Sensor)) || (PGASensorID.MAX_SENSORS == Sensor))
                 throw new ApplicationException("Undefined sensor enumeration");

@@ -63,7 +63,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                     OutFile.Write("-----------------\r\n");
                     OutFile.Write("Enabled:\t" + Settings.Sensors[i].Enabled.ToString() + "\r\n");
                     OutFile.Write("Type:\t\t" + Settings.Sensors[i].Type.ToString() + "\r\n");
-                    // A serial number is written only for TxSensor types.
+                    // A serial number is written only for SENSOR_CO2 types.
                     if(Settings.Sensors[i].Type == PGASensorType.SENSOR_CO2)
                     {
                         OutFile.Write("Serial:\t\t" + Settings.Sensors[i].SerialNumber + "\r\n");

@@ -220,7 +220,7 @@ namespace Lorrotro.Products.PGA.Settings
             {
                 _SerialSensors[i] = new PGASerialSensorSettings();
             }
-            // The array has one slot per PGASensorType value below SENSOR_TYPE_MAX.
+            // The array has one slot per PGASensorType value below TYPE_MAX.
             for (i = 0; i < _TypeSettings.Length; i++)
             {
                 _TypeSettings[i] = new PGATypeSettings();

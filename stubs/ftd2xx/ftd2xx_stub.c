@@ -497,6 +497,10 @@ DWORD FT_Write(DWORD handle, const unsigned char *data, DWORD count, DWORD *writ
     if (!valid(handle)) return FT_INVALID_HANDLE;
     for (DWORD i = 0; i < count; i++) {
         if (mode == BOOTLOADER) bootloader_byte(data[i]);
+        else if (mode == APP && data[i] == ':') {
+            line[0] = ':';
+            line_len = 1;
+        }
         else if (mode == APP && data[i] == '\r') {
             line[line_len] = 0;
             application_line(line);
