@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using Lorrotro.Comms.FTDI;
 using Lorrotro.Products.PGA.Comms;
 using Lorrotro.Products.PGA.Datalogging;
@@ -33,14 +32,6 @@ namespace Lorrotro.Tests
       PGADeviceID unit = PGADeviceManager.GetInstance().AvailablePGADeviceList.Find(d => d.IsPGADevice);
       Port.Disconnect();
       Port.Connect(unit);
-    }
-
-    static void WaitFor(Func<bool> done)
-    {
-      DateTime stop = DateTime.Now.AddSeconds(60);
-      while (!done() && DateTime.Now < stop)
-        Thread.Sleep(50);
-      Assert.True(done());
     }
 
     [Fact]
@@ -140,7 +131,7 @@ namespace Lorrotro.Tests
       if (dump.OutputType != FlashDumpOutputType.BYTE_LIST)
         dump.DumpFilePath = Path.GetTempFileName();
       dump.StartDump();
-      WaitFor(() => dump.DumpComplete || dump.DumpFailed);
+      ScreenTests.PumpUntil(() => dump.DumpComplete || dump.DumpFailed);
       Assert.Equal("", dump.ErrorMessage);
       return dump;
     }
@@ -192,7 +183,7 @@ namespace Lorrotro.Tests
       File.WriteAllText(hex, ":020000040800F2\n:10000000000102030405060708090A0B0C0D0E0F78\n:04001000AABBCCDDDE\n:0400000508000101ED\n:00000001FF\n");
       BootloadManager update = new BootloadManager(Port, hex);
       update.StartBootload();
-      WaitFor(() => update.Complete || update.Failed);
+      ScreenTests.PumpUntil(() => update.Complete || update.Failed);
       Assert.True(update.Complete);
 
       Port.SetCommsMode(PGAPort.PGACommsMode.DEVICE_COMMS);

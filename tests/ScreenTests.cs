@@ -38,9 +38,12 @@ namespace Lorrotro.Tests
 
     internal static void PumpUntil(Func<bool> done)
     {
-      DateTime stop = DateTime.Now.AddSeconds(30);
+      DateTime stop = DateTime.Now.AddSeconds(60);
       while (!done() && DateTime.Now < stop)
+      {
         Application.DoEvents();
+        System.Threading.Thread.Sleep(10);
+      }
       Assert.True(done());
     }
 

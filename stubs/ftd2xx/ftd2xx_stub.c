@@ -195,6 +195,14 @@ static unsigned hex(const char *text, int digits)
     return (unsigned)strtoul(buffer, NULL, 16);
 }
 
+/* Writes n bytes as upper-case hex digits into text, which must hold 2n + 1 chars. */
+static char *hex_text(const unsigned char *data, unsigned n, char *text)
+{
+    text[0] = 0;
+    for (unsigned i = 0; i < n; i++) sprintf(text + 2 * i, "%02X", data[i]);
+    return text;
+}
+
 static unsigned char *memory(unsigned location, DWORD address, DWORD count)
 {
     if (location == 0) {
@@ -262,16 +270,13 @@ static void application_line(const char *text)
     else if (!strcmp(request, "FI")) log_header("fi", faultlog_next, FAULT_BASE, EXTERNAL_SIZE - 1);
     else if (!strcmp(request, "DV")) reply("dv02");
     else if (!strncmp(request, "MR", 2) && strlen(request) == 14) {
-        unsigned location = hex(request + 2, 2), count = hex(request + 4, 2);
+        unsigned location = hex(request + 2, 2), count = hex(request + 4, 2), n = count ? count : 256;
         DWORD address = hex(request + 6, 8);
-        unsigned char *data = memory(location, address, count ? count : 256);
-        char text[600] = "";
+        unsigned char *data = memory(location, address, n);
+        char text[600];
         if (location > 1) reply("mr0100");
         else if (!data) reply("mr0400");
-        else {
-            for (unsigned i = 0; i < (count ? count : 256); i++) sprintf(text + 2 * i, "%02X", data[i]);
-            reply("mr00%02X%s", count, text);
-        }
+        else reply("mr00%02X%s", count, hex_text(data, n, text));
     }
     else if (!strncmp(request, "MD", 2) && strlen(request) == 20) {
         unsigned location = hex(request + 2, 2);
@@ -282,8 +287,7 @@ static void application_line(const char *text)
         for (DWORD done = 0; done < end - start; ) {
             char text[80];
             DWORD chunk = (end - start - done) < 32 ? (end - start - done) : 32;
-            for (DWORD i = 0; i < chunk; i++) sprintf(text + 2 * i, "%02X", data[done + i]);
-            reply("md%s", text);
+            reply("md%s", hex_text(data + done, chunk, text));
             done += chunk;
         }
     }
