@@ -136,8 +136,11 @@ namespace Lorrotro.Tests
       return dump;
     }
 
-    [Fact]
-    public void DownloadsTheLogsToFilesAndAByteList()
+    /// <summary>
+    /// Feeds the stand-in two data log records and two fault log entries, read at the next
+    /// connection, and gives back the data log's bytes.
+    /// </summary>
+    internal static byte[] FeedLogs()
     {
       byte[] records = new byte[64];
       byte[] record = { 0x80, 0x51, 0x01, 0x00, 0x01, 0x00, 0x00, 0xA0, 0x3F, 0x00, 0x00, 0x00, 0x3F, 0x33, 0x33, 0xA7, 0x41,
@@ -148,6 +151,13 @@ namespace Lorrotro.Tests
       byte[] faults = { 0x80, 0x51, 0x01, 0x00, 0x03, 0x01, 0x07, 0x01, 0xBC, 0x51, 0x01, 0x00, 0x03, 0x00, 0x07, 0x01 };
       Environment.SetEnvironmentVariable("FTD2XX_STUB_DATALOG", TempFile(records));
       Environment.SetEnvironmentVariable("FTD2XX_STUB_FAULTLOG", TempFile(faults));
+      return records;
+    }
+
+    [Fact]
+    public void DownloadsTheLogsToFilesAndAByteList()
+    {
+      byte[] records = FeedLogs();
       Connect(Port);
       PGASettings settings = PGACommsActions.ReadAllDeviceSettings(Port);
       PGALogHeader data = PGACommsActions.ReadDataLogHeader(Port);

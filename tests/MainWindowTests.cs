@@ -69,6 +69,34 @@ namespace Lorrotro.Tests
     }
 
     [Fact]
+    public void DownloadDataLogWritesOneRowPerRecord()
+    {
+      ScreenTests.AnswerDialogs(Answerer, form => form.DialogResult = DialogResult.OK);
+      DeviceJobTests.FeedLogs();
+      Main.ReadFromDevice();
+      string csv = Path.GetTempFileName();
+      Main.DownloadDataLog(csv);
+      string[] lines = File.ReadAllLines(csv);
+      Assert.Equal(3, lines.Length);
+      Assert.StartsWith("Date&Time,User ID,CO2(%),CO2 TWA(%),CO2 Alarm,O2(%)", lines[0]);
+      Assert.Equal("2000-01-02 00:01:00,ALICE,1.25,0.50,ALM_1,20.90,-,1013,ALM", lines[2]);
+    }
+
+    [Fact]
+    public void SaveDiagnosticsReportListsTheFaultLog()
+    {
+      ScreenTests.AnswerDialogs(Answerer, form => form.DialogResult = DialogResult.OK);
+      DeviceJobTests.FeedLogs();
+      Main.ReadFromDevice();
+      string report = Path.GetTempFileName();
+      Main.SaveDiagnosticsReport(report);
+      string text = File.ReadAllText(report);
+      Assert.Contains("Device serial number:\t\tPGA0001", text);
+      Assert.Contains("\t1-3 - SEN_FLT_OVER_RANGE\t\t7\t\tSet\r\n", text);
+      Assert.Contains("\t1-3 - SEN_FLT_OVER_RANGE\t\t7\t\tCleared\r\n", text);
+    }
+
+    [Fact]
     public void UpdateFileReachesTheUnitsFlash()
     {
       Main.UpdateFirmware(UpdateFile(":040000001122334452", 8));

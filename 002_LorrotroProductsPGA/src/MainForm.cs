@@ -5,13 +5,14 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Lorrotro.Products.PGA.Comms;
+using Lorrotro.Products.PGA.Datalogging;
 using Lorrotro.Products.PGA.Settings;
 
 namespace Lorrotro.Products.PGA
 {
     /// <summary>
     /// The program's main window: the unit's settings on two tabs, read from and written to the
-    /// first PGA unit found, and its firmware update.
+    /// first PGA unit found, its firmware update, its data log download and its diagnostics report.
     /// </summary>
     public class MainForm : Form
     {
@@ -94,15 +95,8 @@ namespace Lorrotro.Products.PGA
                 Bootloader.EraseAllFlash = Upgrade.IsFullFlashErase;
                 Bootloader.StartBootload();
 
-                UpdateProgressBar.Visible = true;
-                while (!Bootloader.Complete && !Bootloader.Failed)
-                {
-                    StatusLabel.Text = Bootloader.Status;
-                    UpdateProgressBar.Value = Math.Max(0, Math.Min(100, Bootloader.Progress));
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
-                UpdateProgressBar.Visible = false;
+                WaitForWorker(delegate { return Bootloader.Complete || Bootloader.Failed; },
+                    delegate { return Bootloader.Progress; }, delegate { return Bootloader.Status; });
 
                 if (Bootloader.Failed)
                     MessageBox.Show("The firmware update failed.", "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -112,6 +106,86 @@ namespace Lorrotro.Products.PGA
                 ShowError(ex);
             }
             ReadFromDevice();
+        }
+
+        /// <summary>
+        /// Writes the unit's data log to a CSV file, one row per record.
+        /// </summary>
+        internal void DownloadDataLog(string FilePath)
+        {
+            try
+            {
+                FlashDumpManager Dump = new FlashDumpManager();
+                Dump.DumpFilePath = FilePath;
+                Dump.OutputType = FlashDumpOutputType.CSV_DATALOG_FILE;
+                Dump.DeviceSettings = PGASettings.GetInstance;
+                Dump.LogFormatVersion = PGACommsActions.ReadDataLogFormatVersion(_Port);
+                DumpLog(Dump, PGACommsActions.ReadDataLogHeader(_Port), "Downloading the data log");
+            }
+            catch (Exception ex)
+            {
+                ShowError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Writes a diagnostics report of the unit's settings and its fault log to a text file.
+        /// </summary>
+        internal void SaveDiagnosticsReport(string FilePath)
+        {
+            try
+            {
+                FlashDumpManager Dump = new FlashDumpManager();
+                Dump.OutputType = FlashDumpOutputType.BYTE_LIST;
+                Dump.Readmechanic = FlashReadMechanic.DUMP;
+                DumpLog(Dump, PGACommsActions.ReadFaultLogHeader(_Port), "Reading the fault log");
+
+                PGADiagnosticsLog.WriteLogToFile(FilePath, Application.ProductVersion, PGASettings.GetInstance,
+                    PGAFaultLogParser.GetFaultLogFromByteList(Dump.DataByteList));
+            }
+            catch (Exception ex)
+            {
+                ShowError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Reads a log's block of the external flash, from its oldest record to its newest, and
+        /// throws the dump's error message if it fails.
+        /// </summary>
+        private void DumpLog(FlashDumpManager Dump, PGALogHeader Header, string Status)
+        {
+            Dump.Port = _Port;
+            Dump.Location = PGAFlashReadMemoryLocation.EXTERNAL_FLASH;
+            Dump.LowerAddressBound = Header.LogBlockBegin;
+            Dump.UpperAddressBound = Header.LogBlockEnd;
+            Dump.StartAddress = Header.LogIsWrapped ? Header.NewLogAddress : Header.LogBlockBegin;
+            Dump.EndAddress = Header.NewLogAddress - 1;
+            Dump.StartDump();
+
+            WaitForWorker(delegate { return Dump.DumpComplete || Dump.DumpFailed; },
+                delegate { return Dump.Progress; }, delegate { return Status; });
+            if (Dump.DumpFailed)
+                throw new ApplicationException(Dump.ErrorMessage);
+        }
+
+        /// <summary>
+        /// Shows a worker's status and progress in the status bar until it has finished, then
+        /// the status bar's text from before.
+        /// </summary>
+        private void WaitForWorker(Func<bool> Finished, Func<int> Progress, Func<string> Status)
+        {
+            string IdleStatus = StatusLabel.Text;
+            UpdateProgressBar.Visible = true;
+            while (!Finished())
+            {
+                StatusLabel.Text = Status();
+                UpdateProgressBar.Value = Math.Max(0, Math.Min(100, Progress()));
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            UpdateProgressBar.Visible = false;
+            StatusLabel.Text = IdleStatus;
         }
 
         private void ShowError(Exception ex)
@@ -146,6 +220,26 @@ namespace Lorrotro.Products.PGA
             }
         }
 
+        private void DownloadDataLogMenuItem_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog Dialog = new SaveFileDialog())
+            {
+                Dialog.Filter = "Data logs (*.csv)|*.csv";
+                if (DialogResult.OK == Dialog.ShowDialog())
+                    DownloadDataLog(Dialog.FileName);
+            }
+        }
+
+        private void SaveDiagnosticsReportMenuItem_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog Dialog = new SaveFileDialog())
+            {
+                Dialog.Filter = "Diagnostics reports (*.txt)|*.txt";
+                if (DialogResult.OK == Dialog.ShowDialog())
+                    SaveDiagnosticsReport(Dialog.FileName);
+            }
+        }
+
         #region Windows Form Designer generated code
 
         private void InitializeComponent()
@@ -155,6 +249,8 @@ namespace Lorrotro.Products.PGA
             this.ReadMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.WriteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.UpdateFirmwareMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.DownloadDataLogMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SaveDiagnosticsReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.MainTabs = new System.Windows.Forms.TabControl();
             this.DeviceTab = new AspidaTab();
             this.SensorTab = new AspidaTab();
@@ -178,7 +274,9 @@ namespace Lorrotro.Products.PGA
             this.DeviceMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.ReadMenuItem,
             this.WriteMenuItem,
-            this.UpdateFirmwareMenuItem});
+            this.UpdateFirmwareMenuItem,
+            this.DownloadDataLogMenuItem,
+            this.SaveDiagnosticsReportMenuItem});
             this.DeviceMenu.Name = "DeviceMenu";
             this.DeviceMenu.Text = "&Device";
             // 
@@ -199,6 +297,18 @@ namespace Lorrotro.Products.PGA
             this.UpdateFirmwareMenuItem.Name = "UpdateFirmwareMenuItem";
             this.UpdateFirmwareMenuItem.Text = "Update firmware...";
             this.UpdateFirmwareMenuItem.Click += new System.EventHandler(this.UpdateFirmwareMenuItem_Click);
+            // 
+            // DownloadDataLogMenuItem
+            // 
+            this.DownloadDataLogMenuItem.Name = "DownloadDataLogMenuItem";
+            this.DownloadDataLogMenuItem.Text = "Download data log...";
+            this.DownloadDataLogMenuItem.Click += new System.EventHandler(this.DownloadDataLogMenuItem_Click);
+            // 
+            // SaveDiagnosticsReportMenuItem
+            // 
+            this.SaveDiagnosticsReportMenuItem.Name = "SaveDiagnosticsReportMenuItem";
+            this.SaveDiagnosticsReportMenuItem.Text = "Save diagnostics report...";
+            this.SaveDiagnosticsReportMenuItem.Click += new System.EventHandler(this.SaveDiagnosticsReportMenuItem_Click);
             // 
             // MainTabs
             // 
@@ -272,6 +382,8 @@ namespace Lorrotro.Products.PGA
         private System.Windows.Forms.ToolStripMenuItem ReadMenuItem;
         private System.Windows.Forms.ToolStripMenuItem WriteMenuItem;
         private System.Windows.Forms.ToolStripMenuItem UpdateFirmwareMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem DownloadDataLogMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SaveDiagnosticsReportMenuItem;
         private System.Windows.Forms.TabControl MainTabs;
         private AspidaTab DeviceTab;
         private AspidaTab SensorTab;
