@@ -212,31 +212,29 @@ namespace Lorrotro.Products.PGA
 
         private void UpdateFirmwareMenuItem_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog Dialog = new OpenFileDialog())
-            {
-                Dialog.Filter = "Upgrade files (*.psa)|*.psa";
-                if (DialogResult.OK == Dialog.ShowDialog())
-                    UpdateFirmware(Dialog.FileName);
-            }
+            RunOnChosenFile(new OpenFileDialog(), "Upgrade files (*.psa)|*.psa", UpdateFirmware);
         }
 
         private void DownloadDataLogMenuItem_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog Dialog = new SaveFileDialog())
-            {
-                Dialog.Filter = "Data logs (*.csv)|*.csv";
-                if (DialogResult.OK == Dialog.ShowDialog())
-                    DownloadDataLog(Dialog.FileName);
-            }
+            RunOnChosenFile(new SaveFileDialog(), "Data logs (*.csv)|*.csv", DownloadDataLog);
         }
 
         private void SaveDiagnosticsReportMenuItem_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog Dialog = new SaveFileDialog())
+            RunOnChosenFile(new SaveFileDialog(), "Diagnostics reports (*.txt)|*.txt", SaveDiagnosticsReport);
+        }
+
+        /// <summary>
+        /// Asks for a file with the dialog and, unless the user cancels, runs the job on it.
+        /// </summary>
+        private void RunOnChosenFile(FileDialog Dialog, string Filter, Action<string> Job)
+        {
+            using (Dialog)
             {
-                Dialog.Filter = "Diagnostics reports (*.txt)|*.txt";
+                Dialog.Filter = Filter;
                 if (DialogResult.OK == Dialog.ShowDialog())
-                    SaveDiagnosticsReport(Dialog.FileName);
+                    Job(Dialog.FileName);
             }
         }
 
