@@ -34,6 +34,10 @@ namespace Lorrotro.Tests
       Assert.False(PGACommsMessages.ValidateMessageChecksum(":FFo"));
       ApplicationException silent = Assert.Throws<ApplicationException>(() => PGACommsActions.SendData(Port, ":FFQ00DD"));
       Assert.Equal("Message Not Successully recieved", silent.Message);
+      Assert.Throws<TimeoutException>(() => Port.PortDevice.ReadLine());
+      char[] frame = (PGACommsMessages.GetDeviceTypeReadMessage() + "\r").ToCharArray();
+      Port.PortDevice.Write(frame, 0, frame.Length);
+      Assert.True(PGACommsMessages.ValidateMessageChecksum(Port.PortDevice.ReadLine()));
       Assert.Throws<ApplicationException>(() => Port.Connect(Port.CurrentDeviceID));
     }
 

@@ -900,51 +900,61 @@ namespace Lorrotro.Comms.FTDI
         lock (_MainLock)
           ftStatus = FT_OpenEx((void*) numPtr1, FT_Open_Flags.FT_OPEN_BY_DESCRIPTION, ref _m_hPort);
         ProcessFTDIError(ftStatus);
-        // After the handle is obtained, the stored settings are applied in this order: framing,
-        // baud rate, flow control, timeouts, break. A failure at any step throws and leaves IsOpen
-        // false.
-        lock (_MainLock)
-          ftStatus = FT_SetDataCharacteristics(_m_hPort, _databits, _stopbits, _parity);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-          ftStatus = FT_SetBaudRate(_m_hPort, _baudrate);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-          ftStatus = FT_SetFlowControl(_m_hPort, _handshake, 0, 0);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-          ftStatus = FT_SetTimeouts(_m_hPort, (uint)_readtimeout, (uint)_write_timeout);
-        ProcessFTDIError(ftStatus);
-        if (BreakState)
+        try
         {
+          // After the handle is obtained, the stored settings are applied in this order: framing,
+          // baud rate, flow control, timeouts, break. A failure at any step throws and leaves IsOpen
+          // false.
           lock (_MainLock)
-            ftStatus = FT_SetBreakOn(_m_hPort);
+            ftStatus = FT_SetDataCharacteristics(_m_hPort, _databits, _stopbits, _parity);
           ProcessFTDIError(ftStatus);
-        }
-        else
-        {
           lock (_MainLock)
-            ftStatus = FT_SetBreakOff(_m_hPort);
+            ftStatus = FT_SetBaudRate(_m_hPort, _baudrate);
           ProcessFTDIError(ftStatus);
-        }
-        lock (_MainLock)
-          ftStatus = FT_Purge(_m_hPort, 3U);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-        {
-          uint pftType = 0;
-          uint lpdwID = 0;
-          byte[] serialBuffer = new byte[64];
-          byte[] descriptionBuffer = new byte[64];
-          fixed (byte* serialPtr = serialBuffer)
+          lock (_MainLock)
+            ftStatus = FT_SetFlowControl(_m_hPort, _handshake, 0, 0);
+          ProcessFTDIError(ftStatus);
+          lock (_MainLock)
+            ftStatus = FT_SetTimeouts(_m_hPort, (uint)_readtimeout, (uint)_write_timeout);
+          ProcessFTDIError(ftStatus);
+          if (BreakState)
           {
-            fixed (byte* descriptionPtr = descriptionBuffer)
-              ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, (void*) null);
+            lock (_MainLock)
+              ftStatus = FT_SetBreakOn(_m_hPort);
+            ProcessFTDIError(ftStatus);
           }
-          // PortName is assigned before _isopen becomes true because its setter throws once the
-          // port is open. The whole 64-byte buffer is decoded, so the zero characters after the
-          // description stay in the name here, unlike in OpenBySerial.
-          PortName = asciiEncoding.GetString(descriptionBuffer);
+          else
+          {
+            lock (_MainLock)
+              ftStatus = FT_SetBreakOff(_m_hPort);
+            ProcessFTDIError(ftStatus);
+          }
+          lock (_MainLock)
+            ftStatus = FT_Purge(_m_hPort, 3U);
+          ProcessFTDIError(ftStatus);
+          lock (_MainLock)
+          {
+            uint pftType = 0;
+            uint lpdwID = 0;
+            byte[] serialBuffer = new byte[64];
+            byte[] descriptionBuffer = new byte[64];
+            fixed (byte* serialPtr = serialBuffer)
+            {
+              fixed (byte* descriptionPtr = descriptionBuffer)
+                ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, (void*) null);
+            }
+            // PortName is assigned before _isopen becomes true because its setter throws once the
+            // port is open. Padding spaces and the zero bytes after the description are stripped,
+            // as in OpenBySerial.
+            PortName = asciiEncoding.GetString(descriptionBuffer).Trim(new char[2] { ' ', '\0' });
+          }
+        }
+        catch
+        {
+          // A failed setup step closes the handle again, so the port is left closed.
+          lock (_MainLock)
+            FT_Close(_m_hPort);
+          throw;
         }
         _isopen = true;
       }
@@ -968,56 +978,66 @@ namespace Lorrotro.Comms.FTDI
           ftStatus = FT_OpenEx((void*) numPtr1, FT_Open_Flags.FT_OPEN_BY_SERIAL_NUMBER, ref _m_hPort);
         ProcessFTDIError(ftStatus);
 
-        // Set before _isopen becomes true, because the SerialNumber setter refuses changes on an
-        // open port. It also rejects an empty string or one containing a backslash.
-        SerialNumber = SerialNum;
+        try
+        {
+          // Set before _isopen becomes true, because the SerialNumber setter refuses changes on an
+          // open port. It also rejects an empty string or one containing a backslash.
+          SerialNumber = SerialNum;
 
-        lock (_MainLock)
-          ftStatus = FT_SetDataCharacteristics(_m_hPort, _databits, _stopbits, _parity);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-          ftStatus = FT_SetBaudRate(_m_hPort, _baudrate);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-          ftStatus = FT_SetFlowControl(_m_hPort, _handshake, 0, 0);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-          ftStatus = FT_SetTimeouts(_m_hPort, (uint)_readtimeout, (uint)_write_timeout);
-        ProcessFTDIError(ftStatus);
-        if (BreakState)
-        {
           lock (_MainLock)
-            ftStatus = FT_SetBreakOn(_m_hPort);
+            ftStatus = FT_SetDataCharacteristics(_m_hPort, _databits, _stopbits, _parity);
           ProcessFTDIError(ftStatus);
-        }
-        else
-        {
           lock (_MainLock)
-            ftStatus = FT_SetBreakOff(_m_hPort);
+            ftStatus = FT_SetBaudRate(_m_hPort, _baudrate);
           ProcessFTDIError(ftStatus);
-        }
-        lock (_MainLock)
-          ftStatus = FT_Purge(_m_hPort, 3U);
-        ProcessFTDIError(ftStatus);
-        lock (_MainLock)
-        {
-          uint pftType = 0;
-          uint lpdwID = 0;
-          byte[] serialBuffer = new byte[64];
-          byte[] descriptionBuffer = new byte[64];
-          fixed (byte* serialPtr = serialBuffer)
+          lock (_MainLock)
+            ftStatus = FT_SetFlowControl(_m_hPort, _handshake, 0, 0);
+          ProcessFTDIError(ftStatus);
+          lock (_MainLock)
+            ftStatus = FT_SetTimeouts(_m_hPort, (uint)_readtimeout, (uint)_write_timeout);
+          ProcessFTDIError(ftStatus);
+          if (BreakState)
           {
-            fixed (byte* descriptionPtr = descriptionBuffer)
-              ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, (void*) null);
+            lock (_MainLock)
+              ftStatus = FT_SetBreakOn(_m_hPort);
+            ProcessFTDIError(ftStatus);
           }
+          else
+          {
+            lock (_MainLock)
+              ftStatus = FT_SetBreakOff(_m_hPort);
+            ProcessFTDIError(ftStatus);
+          }
+          lock (_MainLock)
+            ftStatus = FT_Purge(_m_hPort, 3U);
+          ProcessFTDIError(ftStatus);
+          lock (_MainLock)
+          {
+            uint pftType = 0;
+            uint lpdwID = 0;
+            byte[] serialBuffer = new byte[64];
+            byte[] descriptionBuffer = new byte[64];
+            fixed (byte* serialPtr = serialBuffer)
+            {
+              fixed (byte* descriptionPtr = descriptionBuffer)
+                ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, (void*) null);
+            }
           
-          // Same ordering rule as Open: PortName must be assigned while _isopen is still false.
-          PortName = asciiEncoding.GetString(descriptionBuffer);
+            // Same ordering rule as Open: PortName must be assigned while _isopen is still false.
+            PortName = asciiEncoding.GetString(descriptionBuffer);
 
-		  // Strips padding spaces and the zero bytes after the description. If the device reports
-		  // an empty description, the trimmed name is empty and the PortName setter throws
-		  // ArgumentException.
-		  PortName = PortName.Trim(new char[2] { ' ', '\0' });
+            // Strips padding spaces and the zero bytes after the description. If the device reports
+            // an empty description, the trimmed name is empty and the PortName setter throws
+            // ArgumentException.
+            PortName = PortName.Trim(new char[2] { ' ', '\0' });
+          }
+        }
+        catch
+        {
+          // A failed setup step closes the handle again, so the port is left closed.
+          lock (_MainLock)
+            FT_Close(_m_hPort);
+          throw;
         }
         _isopen = true;
       }
@@ -1216,7 +1236,7 @@ namespace Lorrotro.Comms.FTDI
         }
         while (num != 13);
       }
-      catch (global::System.ServiceProcess.TimeoutException)
+      catch (TimeoutException)
       {
         throw new TimeoutException("The operation has timed out");
       }
@@ -1302,10 +1322,11 @@ namespace Lorrotro.Comms.FTDI
         ftStatus = FT_Purge(_m_hPort, 1U);
       ProcessFTDIError(ftStatus);
       uint lpdwBytesWritten = 0;
-      fixed (char* chPtr = &buffer[offset])
+      // Each char is sent as one ASCII byte, the reverse of Read(char[]).
+      fixed (byte* numPtr = new ASCIIEncoding().GetBytes(buffer, offset, count))
       {
         lock (_MainLock)
-          ftStatus = FT_Write(_m_hPort, (void*) chPtr, (uint) count, ref lpdwBytesWritten);
+          ftStatus = FT_Write(_m_hPort, (void*) numPtr, (uint) count, ref lpdwBytesWritten);
         ProcessFTDIError(ftStatus);
       }
     }
@@ -1378,9 +1399,11 @@ namespace Lorrotro.Comms.FTDI
         lock (_MainLock)
           ftStatus = FT_CyclePort(_m_hPort);
         ProcessFTDIError(ftStatus);
-        // Reached only when the cycle succeeded. IsOpen turns false so Open or OpenBySerial can be
-        // called again once WaitForReconnectBySerial reports the device back. On failure IsOpen
-        // stays true.
+        // Reached only when the cycle succeeded. The handle is closed and IsOpen turns false so
+        // Open or OpenBySerial can be called again once WaitForReconnectBySerial reports the
+        // device back. On failure IsOpen stays true.
+        lock (_MainLock)
+          FT_Close(_m_hPort);
         _isopen = false;
       }
       catch (Exception ex)
