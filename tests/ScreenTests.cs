@@ -83,6 +83,13 @@ namespace Lorrotro.Tests
       Assert.Equal("CAROL", PGASettings.GetInstance.UserNames[2]);
       Find<ComboBox>(control, "comboBox1").SelectedIndex = 3;
       Assert.Equal(LoggingRate.LR_15M, PGASettings.GetInstance.LogRate);
+
+      PGASettings.GetInstance.UserNames[2] = "";
+      PGASettings.GetInstance.DeviceType = AspidaDeviceType.ASPIDA_HOSPITATLITY;
+      control.UpdateControl();
+      Assert.False(Find<CheckBox>(control, "User2Checkbox").Checked);
+      Assert.Equal("", Find<TextBox>(control, "User2Textbox").Text);
+      Assert.False(Find<CheckBox>(control, "ScreenSaverCheckBox").Visible);
     }
 
     [Fact]
@@ -132,6 +139,8 @@ namespace Lorrotro.Tests
     [Fact]
     public void ResetSensorChangeTimerMovesTheReplacementDate()
     {
+      PGACommsActions.WriteSensorReplacementDueDateTime(Port, PGASensorID.SENSOR_2, new DateTime(2027, 1, 1));
+      PGACommsActions.ReadAllDeviceSettings(Port);
       SensorSettingsControl control = Show(new SensorSettingsControl());
       Find<Button>(control, "Sensor2Button").PerformClick();
       AnswerDialogs(Answerer, form => form.DialogResult = DialogResult.OK);
@@ -139,6 +148,7 @@ namespace Lorrotro.Tests
       Find<Button>(control, "ResetSensorChngButton").PerformClick();
       DateTime due = PGACommsActions.ReadSensorReplacementDueDateTime(Port, PGASensorID.SENSOR_2);
       Assert.InRange(due, expected.AddSeconds(-5), expected.AddSeconds(5));
+      Assert.Equal(due.ToShortDateString(), Find<Label>(control, "SensorReplacementDueLbl").Text);
       Assert.True(due > DateTime.Now.AddDays(300));
     }
 

@@ -130,22 +130,27 @@ namespace Lorrotro.Products.PGA
 			{
 				groupBox4.Enabled = false;
 				AudioAlarmsCheck.Visible = false;
+				ScreenSaverCheckBox.Visible = false;
 			}
 
 
 			// Slots 1 and 2 of UserNames hold users #1 and #2. Checking the box raises its
 			// CheckedChanged handler, which enables the textbox and the user #2 checkbox, so user
-			// 1 is handled first.
+			// 1 is handled first. An empty name unchecks the box, whose handler clears the textbox.
 			if (Settings.UserNames[1].Length != 0)
 			{
 				User1Checkbox.Checked = true;
 				User1Textbox.Text = Settings.UserNames[1];
 			}
+			else
+				User1Checkbox.Checked = false;
 			if (Settings.UserNames[2].Length != 0)
 			{
 				User2Checkbox.Checked = true;
 				User2Textbox.Text = Settings.UserNames[2];
 			}
+			else
+				User2Checkbox.Checked = false;
 			// The combo index is cast to and from LoggingRate. The item order ("30 seconds" = 0 …
 			// "30 minutes" = 4) must match the enum. Setting the index also raises
 			// comboBox1_SelectedIndexChanged, which writes the same value back.
@@ -253,6 +258,10 @@ namespace Lorrotro.Products.PGA
 				}
 
 				MessageBox.Show(errorMessage, "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			finally
+			{
+				changeForm.Dispose();
 			}
 		}
 

@@ -22,7 +22,7 @@ namespace Lorrotro.Products.PGA
       try
       {
         /* Open the file as a stream. */
-        FileStream Fs = new FileStream(tempPath, FileMode.Open, FileAccess.Read);
+        using FileStream Fs = new FileStream(tempPath, FileMode.Open, FileAccess.Read);
 
         /* Open a file that will be created and store the encrypted info into the file. */
         FileStream MyFileStream = new FileStream(pathToSave, FileMode.Create, FileAccess.Write);
@@ -86,7 +86,7 @@ namespace Lorrotro.Products.PGA
 
       try
       {
-        FileStream FileStreamFilePath = new FileStream(encryptedFilePath, FileMode.Open, FileAccess.Read);
+        using FileStream FileStreamFilePath = new FileStream(encryptedFilePath, FileMode.Open, FileAccess.Read);
 
         RijndaelManaged MyRijndaelManaged = new RijndaelManaged();  //<-- http://msdn.microsoft.com/library/en-us/cpref/html/frlrfsystemsecuritycryptographyrijndaelmanagedclasstopic.asp
         MyRijndaelManaged.Padding = PaddingMode.Zeros;
@@ -102,7 +102,7 @@ namespace Lorrotro.Products.PGA
 
         // Write the contents to a temp file.
         string pathToWrite = Path.GetTempPath() + @"psaupdate.xml";
-        System.IO.StreamWriter Sw = new System.IO.StreamWriter(pathToWrite);
+        using System.IO.StreamWriter Sw = new System.IO.StreamWriter(pathToWrite);
 
         using (DecryptStream)
         {

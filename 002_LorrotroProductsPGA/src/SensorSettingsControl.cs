@@ -484,9 +484,10 @@ namespace Lorrotro.Products.PGA
                     //Re-read the device settings
                     PGACommsActions.ReadAllDeviceSettings(this._Port);
 
-                    // Runs after the re-read, so the panel is rebuilt from what the device now
-                    // holds.
+                    // Runs after the re-read, so the buttons and the selected sensor's panel are
+                    // rebuilt from what the device now holds.
                     UpdateControl();
+                    this.PopulateSensorControls(_Settings.Sensors[(int)this.SelectedSensor]);
                 }
             }
             catch (Exception Exception)
