@@ -46,6 +46,10 @@ namespace Lorrotro.Tests
     {
       Port.SetCommsMode(PGAPort.PGACommsMode.BOOTLOADER_COMMS);
       Assert.Throws<ApplicationException>(() => new STM32F10XBootloader(Port.PortDevice).Initialise());
+      Port.Disconnect();
+      Port.Connect(Port.CurrentDeviceID);
+      Port.SetCommsMode(PGAPort.PGACommsMode.BOOTLOADER_COMMS);
+      Assert.Equal(5000, Port.PortDevice.ReadTimeout);
       Assert.Equal(AspidaDeviceType.ASPIDA_SUB, PGACommsActions.ReadDeviceType(Port));
     }
 
@@ -61,6 +65,16 @@ namespace Lorrotro.Tests
       dump.DumpFilePath = Path.GetTempFileName();
       dump.Readmechanic = FlashReadMechanic.DUMP;
       Assert.Throws<ApplicationException>(() => dump.StartDump());
+
+      FlashDumpManager retried = new FlashDumpManager { Port = Port, OutputType = FlashDumpOutputType.BYTE_LIST, StartAddress = 0, EndAddress = 0x3F };
+      retried.StartDump();
+      ScreenTests.PumpUntil(() => retried.DumpComplete || retried.DumpFailed);
+      Assert.True(retried.DumpFailed);
+      retried.Location = PGAFlashReadMemoryLocation.EXTERNAL_FLASH;
+      retried.StartDump();
+      ScreenTests.PumpUntil(() => retried.DumpComplete || retried.DumpFailed);
+      Assert.True(retried.DumpComplete);
+      Assert.Equal(64, retried.DataByteList.Count);
     }
 
     [Fact]

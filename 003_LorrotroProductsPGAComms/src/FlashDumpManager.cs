@@ -62,8 +62,7 @@ namespace Lorrotro.Products.PGA.Comms
         PGALogFormatVersion _LogFormatVersion;
         PGAFlashReadMemoryLocation _Location = PGAFlashReadMemoryLocation.INVALID;
         /// <summary>
-        /// Filled only for BYTE_LIST output and never cleared here, so a second dump with the same
-        /// instance appends to the earlier bytes.
+        /// Filled only for BYTE_LIST output; each StartDump begins a new list.
         /// </summary>
         List<Byte> _DataByteList = new List<byte>();
         String _ErrorMessage = "";
@@ -295,6 +294,7 @@ namespace Lorrotro.Products.PGA.Comms
                     }
                     else
                     {
+                        _FileWriter.Close();
                         throw new ApplicationException("Cannot parse data log as no device settings have been provided");
                     }
                 }
@@ -342,6 +342,9 @@ namespace Lorrotro.Products.PGA.Comms
 
             _Progress = 0;
             _DumpComplete = false;
+            _DumpCancelled = false;
+            _DumpFailed = false;
+            _DataByteList = new List<byte>();
             _DumpStartTime = System.DateTime.Now;
 
             // Throws if the worker is still busy from an earlier dump.
@@ -446,13 +449,14 @@ namespace Lorrotro.Products.PGA.Comms
 
                     case FlashDumpOutputType.CSV_DATALOG_FILE:
 
-                        StreamWriter CSVWriter = new StreamWriter(System.IO.File.Open(_DumpFilePath, FileMode.Append));
-                        // A block whose first byte is 0xFF is skipped, so it produces no CSV row.
-                        if (Data[0] != 0xFF)
+                        using (StreamWriter CSVWriter = new StreamWriter(System.IO.File.Open(_DumpFilePath, FileMode.Append)))
                         {
-                            CSVWriter.WriteLine(_LogParser.GetLogEntry(_LogFormatVersion, _DeviceSettings, Data));
+                            // A block whose first byte is 0xFF is skipped, so it produces no CSV row.
+                            if (Data[0] != 0xFF)
+                            {
+                                CSVWriter.WriteLine(_LogParser.GetLogEntry(_LogFormatVersion, _DeviceSettings, Data));
+                            }
                         }
-                        CSVWriter.Close();
                         break;
 
                     case FlashDumpOutputType.BYTE_LIST:

@@ -159,7 +159,7 @@ namespace Lorrotro.Products.PGA.Comms
 				Settings.Sensors[(int)cnt].Alarms[3] = ReadSensorAlarmSettings(Port,cnt,PGAAlarm.ALARM_4);
 
 				// Both due dates arrive as RTC counters and are converted by PGADateTime. A reply
-				// with a bad checksum leaves the DateTime default value in place.
+				// with a bad checksum throws.
 				Settings.Sensors[(int)cnt].CalibrationDue = ReadSensorCalDueDateTime(Port,cnt);
 				Settings.Sensors[(int)cnt].ReplacementDue = ReadSensorReplacementDueDateTime(Port,cnt);
 			}
@@ -409,8 +409,8 @@ namespace Lorrotro.Products.PGA.Comms
 		}
 
 		/// <summary>
-		/// Throws if no reply is received or the acknowledgement is rejected. A reply with a bad
-		/// checksum returns without error.
+		/// Throws if no reply is received, the reply checksum is bad or the acknowledgement is
+		/// rejected.
 		/// </summary>
 		public static void SupressGasAlarms(PGAPort Port)
 		{
@@ -431,6 +431,10 @@ namespace Lorrotro.Products.PGA.Comms
 						throw new ApplicationException("Invalid reply.");
 					}				
 				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 			}
 			catch(Exception e)
 			{						
@@ -439,8 +443,7 @@ namespace Lorrotro.Products.PGA.Comms
 		}
 		/// <summary>
 		/// AlarmSeconds is a byte, so the test alarm duration is limited to 0 to 255 as passed to
-		/// the message builder. A reply with a bad checksum returns without error, as in
-		/// SupressGasAlarms.
+		/// the message builder. A reply with a bad checksum throws, as in SupressGasAlarms.
 		/// </summary>
 		public static void ActivateTestAlarm(PGAPort Port, PGAAlarmOutput Alarm, byte AlarmSeconds)
 		{
@@ -461,6 +464,10 @@ namespace Lorrotro.Products.PGA.Comms
 						throw new ApplicationException("Invalid reply.");
 					}				
 				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 			}
 			catch(Exception e)
 			{						
@@ -470,8 +477,8 @@ namespace Lorrotro.Products.PGA.Comms
 		}
  
 		/// <summary>
-		/// The result of ValidateDatalogResetReply is not checked, so only a missing reply or an
-		/// exception raised inside validation makes this throw.
+		/// Throws on a missing reply, a bad checksum, or a reply that ValidateDatalogResetReply
+		/// rejects.
 		/// </summary>
 		public static void ResetDatalog(PGAPort Port)
 		{
@@ -488,7 +495,11 @@ namespace Lorrotro.Products.PGA.Comms
 				if(PGACommsMessages.ValidateMessageChecksum(Reply))
 				{
 					PGACommsMessages.ValidateDatalogResetReply(Reply);
-				}							
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 			}
 			catch(Exception e)
 			{						
@@ -496,8 +507,8 @@ namespace Lorrotro.Products.PGA.Comms
 			}
 		}
 		/// <summary>
-		/// Same pattern as ResetDatalog: the result of ValidateFaultlogResetReply is ignored. The
-		/// wrapper message also says datalog.
+		/// Same pattern as ResetDatalog, with ValidateFaultlogResetReply. The wrapper message also
+		/// says datalog.
 		/// </summary>
 		public static void ResetFaultLog(PGAPort Port)
 		{
@@ -514,7 +525,11 @@ namespace Lorrotro.Products.PGA.Comms
 				if(PGACommsMessages.ValidateMessageChecksum(Reply))
 				{
 					PGACommsMessages.ValidateFaultlogResetReply(Reply);
-				}							
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 			}
 			catch(Exception e)
 			{						
@@ -559,6 +574,10 @@ namespace Lorrotro.Products.PGA.Comms
 					{				
 						throw new ApplicationException("Invalid reply.");
 					}				
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
 				}
 			}
 			catch(Exception e)
@@ -1634,8 +1653,8 @@ namespace Lorrotro.Products.PGA.Comms
 		
 
 		/// <summary>
-		/// The device stores the due date as an RTC counter, converted here by PGADateTime. When
-		/// the checksum fails, no exception is raised and the default DateTime is returned.
+		/// The device stores the due date as an RTC counter, converted here by PGADateTime. A bad
+		/// checksum throws.
 		/// </summary>
 		public static DateTime ReadSensorCalDueDateTime(PGAPort Port, PGASensorID Sensor)
 		{
@@ -1654,7 +1673,11 @@ namespace Lorrotro.Products.PGA.Comms
 				{
 					Counter = PGACommsMessages.GetSensorCalDueFromReply(Reply);
 					DueDateTime = PGADateTime.RTCCounterToDateTime(Counter);
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}
@@ -1688,7 +1711,11 @@ namespace Lorrotro.Products.PGA.Comms
 				{
 					Counter = PGACommsMessages.GetSensorReplacementDueFromReply(Reply);
 					DueDateTime = PGADateTime.RTCCounterToDateTime(Counter);
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}
@@ -1703,8 +1730,7 @@ namespace Lorrotro.Products.PGA.Comms
 		}
 		
 		/// <summary>
-		/// When the checksum fails, an empty string is returned rather than an exception being
-		/// thrown.
+		/// A bad checksum throws.
 		/// </summary>
 		public static string ReadSensorSerialNumber(PGAPort Port, PGASensorID Sensor)
 		{
@@ -1722,7 +1748,11 @@ namespace Lorrotro.Products.PGA.Comms
 				if(PGACommsMessages.ValidateMessageChecksum(Reply))
 				{					
 					SerialNo = PGACommsMessages.GetSensorSerialNoFromReply(Reply);
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}
@@ -1803,7 +1833,7 @@ namespace Lorrotro.Products.PGA.Comms
 		}
 
 		/// <summary>
-		/// When the checksum fails, a new empty PGALogHeader is returned instead of throwing.
+		/// A bad checksum throws.
 		/// </summary>
 		public static PGALogHeader ReadFaultLogHeader(PGAPort Port)
 		{
@@ -1820,7 +1850,11 @@ namespace Lorrotro.Products.PGA.Comms
 				if(PGACommsMessages.ValidateMessageChecksum(Reply))
 				{
 					Header = PGACommsMessages.GetFaultLogHeaderFromReply(Reply);
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}
@@ -1834,7 +1868,7 @@ namespace Lorrotro.Products.PGA.Comms
 		}
 
 		/// <summary>
-		/// When the checksum fails, GENERAL is returned.
+		/// A bad checksum throws.
 		/// </summary>
 		public static PGALogFormatVersion ReadDataLogFormatVersion(PGAPort Port)
 		{
@@ -1851,7 +1885,11 @@ namespace Lorrotro.Products.PGA.Comms
 				if(PGACommsMessages.ValidateMessageChecksum(Reply))
 				{
 					Version = PGACommsMessages.GetDataLogFormatVersionFromReply(Reply);
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}
@@ -2973,7 +3011,7 @@ namespace Lorrotro.Products.PGA.Comms
 
 		/// <summary>
 		/// The DateTime is converted to an RTC counter before the message is built. A conversion
-		/// error is wrapped like a comms error. A reply with a bad checksum returns without error.
+		/// error is wrapped like a comms error. A reply with a bad checksum throws.
 		/// </summary>
 		public static void WriteSensorCalDueDateTime(PGAPort Port, PGASensorID Sensor, DateTime DueDateTime)
 		{
@@ -2994,7 +3032,11 @@ namespace Lorrotro.Products.PGA.Comms
 					{
 						throw new ApplicationException("Invalid reply.");
 					}
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}
@@ -3027,7 +3069,11 @@ namespace Lorrotro.Products.PGA.Comms
 					{
 						throw new ApplicationException("Invalid reply.");
 					}
-				}						
+				}
+				else
+				{
+					throw new ApplicationException("Reply checksum is invalid.");
+				}
 
 				
 			}

@@ -72,7 +72,7 @@ namespace Lorrotro.Products.PGA.Comms
                     //read lines
                     try
                     {
-                        ReplyMessage = Port.ReadLine();
+                        ReplyMessage = Port.ReadLine().Trim("\r".ToCharArray());
                     }
                     catch
                     {

@@ -85,8 +85,9 @@ namespace Lorrotro.Products.PGA.Comms
           //Open by serial number
           _PortDevice.OpenBySerial(ID.FTDISerialNumber);
 
-          // Timeout and newline are set after opening, every time a unit is opened.
-          _PortDevice.ReadTimeout = PGA_READ_TIMEOUT;
+          // Timeout and newline are set after opening, every time a unit is opened. The timeout
+          // follows the comms mode the port was left in, as its other settings do.
+          _PortDevice.ReadTimeout = (PGACommsMode.BOOTLOADER_COMMS == _CurrentCommsMode) ? 5000 : PGA_READ_TIMEOUT;
           _PortDevice.NewLine = PGA_NEWLINE_CHAR;
 
           _IsConnected = true;
