@@ -80,21 +80,25 @@ namespace Lorrotro.Tests
     [Fact]
     public void DataLogVersion1ToCsv()
     {
-      string[] lines = Translate(PGALogFormatVersion.VERSION_1,
-        "80510100 02 0000A03F 0000003F 00000000 00000000 0200 000000000000000000" + Erased);
+      const string record = "80510100 02 0000A03F 0000003F 00000000 00000000 0200 000000000000000000";
+      string[] lines = Translate(PGALogFormatVersion.VERSION_1, record + Erased);
       Assert.Equal(2, lines.Length);
       Assert.Equal("Date&Time,User ID,CO2(%),CO2 TWA(%),CO2 Alarm,Man-down", lines[0]);
       Assert.Equal("2000-01-02 00:00:00,Bob,1.25,0.50,ALM_2,-", lines[1]);
+      LogSettings().Sensors[0].TWAEnabled = false;
+      Assert.Equal("2000-01-02 00:00:00,Bob,1.25,ALM_2,-", new PGALogParser().GetLogEntry(PGALogFormatVersion.VERSION_1, PGASettings.GetInstance, Hex(record)));
     }
 
     [Fact]
     public void DataLogVersion0WithTechDataToCsv()
     {
-      string[] lines = Translate(PGALogFormatVersion.VERSION_0,
-        "80510100 01 3333A741 0000A441 0AD7233D 8FC2F53C 7201 0000C841 D204 3702 00" + Erased, true);
+      const string record = "80510100 01 3333A741 0000A441 0AD7233D 8FC2F53C 7201 0000C841 D204 3702 00";
+      string[] lines = Translate(PGALogFormatVersion.VERSION_0, record + Erased, true);
       Assert.Equal("Date&Time,User ID,CO2(%),CO2 TWA(%),Vbatt, O2 Temp, O2 ADC, O2 therm ADC", lines[0]);
       Assert.Equal("2000-01-02 00:00:00,Alice,20.90,20.50,3.700,25.000,1234,567", lines[1]);
       Assert.Equal(2, lines.Length);
+      LogSettings().Sensors[0].TWAEnabled = false;
+      Assert.Equal("2000-01-02 00:00:00,Alice,20.90", new PGALogParser().GetLogEntry(PGALogFormatVersion.VERSION_0, PGASettings.GetInstance, Hex(record)));
     }
 
     [Fact]

@@ -15,7 +15,6 @@ namespace Lorrotro.Products.PGA.Datalogging
     {
         public static void WriteLogToFile(string Filepath, string Version, PGASettings Settings, List<PGAFaultLogEntry> FaultLog)
         {
-            StreamWriter OutFile;
             int i = 0;
             int j = 0;
             string entry;
@@ -32,7 +31,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                 }
 
                 // Open the CSV file
-                OutFile = new StreamWriter(File.Open(Filepath, FileMode.OpenOrCreate));
+                using StreamWriter OutFile = new StreamWriter(File.Open(Filepath, FileMode.OpenOrCreate));
 
                 // Write the header
                 OutFile.Write("PGA Diagnostics\r\n");
@@ -137,8 +136,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                     }
                 }
 
-                // Close is reached only on success. If an exception is thrown earlier, the writer
-                // stays open and the file may stay locked until the writer is finalized.
+                // If an exception is thrown earlier, the using declaration closes the writer.
                 OutFile.Close();
             }
             catch (Exception e)

@@ -328,13 +328,16 @@ namespace Lorrotro.Products.PGA.Datalogging
                         SensorReading = Converter.IEEF32FromBytes(WorkData);
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
 
-                        LogEntry += ",";
-                        WorkData[0] = Data[9];          // TWA
-                        WorkData[1] = Data[10];
-                        WorkData[2] = Data[11];
-                        WorkData[3] = Data[12];
-                        SensorReading = Converter.IEEF32FromBytes(WorkData);
-                        LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        if (Settings.Sensors[0].TWAEnabled)
+                        {
+                            LogEntry += ",";
+                            WorkData[0] = Data[9];          // TWA
+                            WorkData[1] = Data[10];
+                            WorkData[2] = Data[11];
+                            WorkData[3] = Data[12];
+                            SensorReading = Converter.IEEF32FromBytes(WorkData);
+                            LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        }
                         break;
 
                     case PGASensorType.SENSOR_O2:
@@ -372,13 +375,16 @@ namespace Lorrotro.Products.PGA.Datalogging
                         SensorReading = Converter.IEEF32FromBytes(WorkData);
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
 
-                        LogEntry += ",";
-                        WorkData[0] = Data[17];         // TWA
-                        WorkData[1] = Data[18];
-                        WorkData[2] = Data[19];
-                        WorkData[3] = Data[20];
-                        SensorReading = Converter.IEEF32FromBytes(WorkData);
-                        LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        if (Settings.Sensors[1].TWAEnabled)
+                        {
+                            LogEntry += ",";
+                            WorkData[0] = Data[17];         // TWA
+                            WorkData[1] = Data[18];
+                            WorkData[2] = Data[19];
+                            WorkData[3] = Data[20];
+                            SensorReading = Converter.IEEF32FromBytes(WorkData);
+                            LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        }
                         break;
 
                     case PGASensorType.SENSOR_O2:
@@ -511,13 +517,16 @@ namespace Lorrotro.Products.PGA.Datalogging
                         SensorReading = Converter.IEEF32FromBytes(WorkData);
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
 
-                        LogEntry += ",";
-                        WorkData[0] = Data[9];          // TWA
-                        WorkData[1] = Data[10];
-                        WorkData[2] = Data[11];
-                        WorkData[3] = Data[12];
-                        SensorReading = Converter.IEEF32FromBytes(WorkData);
-                        LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        if (Settings.Sensors[0].TWAEnabled)
+                        {
+                            LogEntry += ",";
+                            WorkData[0] = Data[9];          // TWA
+                            WorkData[1] = Data[10];
+                            WorkData[2] = Data[11];
+                            WorkData[3] = Data[12];
+                            SensorReading = Converter.IEEF32FromBytes(WorkData);
+                            LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        }
                         break;
 
                     case PGASensorType.SENSOR_O2:
@@ -563,13 +572,16 @@ namespace Lorrotro.Products.PGA.Datalogging
                         SensorReading = Converter.IEEF32FromBytes(WorkData);
                         LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
 
-                        LogEntry += ",";
-                        WorkData[0] = Data[17];         // TWA
-                        WorkData[1] = Data[18];
-                        WorkData[2] = Data[19];
-                        WorkData[3] = Data[20];
-                        SensorReading = Converter.IEEF32FromBytes(WorkData);
-                        LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        if (Settings.Sensors[1].TWAEnabled)
+                        {
+                            LogEntry += ",";
+                            WorkData[0] = Data[17];         // TWA
+                            WorkData[1] = Data[18];
+                            WorkData[2] = Data[19];
+                            WorkData[3] = Data[20];
+                            SensorReading = Converter.IEEF32FromBytes(WorkData);
+                            LogEntry += SensorReading.ToString(SensorDpFormat, _Formatting);
+                        }
                         break;
 
                     case PGASensorType.SENSOR_O2:
