@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Lorrotro.Products.PGA.Datalogging;
 using Lorrotro.Products.PGA.Settings;
 using Lorrotro.Utils.HexFileParser;
@@ -150,6 +153,33 @@ namespace Lorrotro.Tests
       Assert.Equal(35.5f, loaded.Sensors[1].Alarms[2].Setpoint);
       Assert.True(loaded.Sensors[1].Alarms[2].Enabled);
       Assert.Throws<ApplicationException>(() => PGASettings.LoadSettingsFromFile(path + ".missing"));
+    }
+
+    [Fact]
+    public void SensorDefaultsAndBoundsLineText()
+    {
+      foreach (PGASensorType type in new[] { PGASensorType.SENSOR_CO2, PGASensorType.SENSOR_O2 })
+      {
+        PGASensorSettings sensor = new PGASensorSettings { Type = type };
+        sensor.CalPoints[0].CalibrationValue = 3f;
+        sensor.SetSensorDefaults();
+        Assert.Equal(0f, sensor.CalPoints[0].CalibrationValue);
+      }
+
+      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+      try
+      {
+        TypeConverter converter = TypeDescriptor.GetConverter(typeof(PGAAnalogBoundsLineSettings));
+        string text = converter.ConvertToString(new PGAAnalogBoundsLineSettings { Gradient = 1.5f, Offset = -0.25f });
+        PGAAnalogBoundsLineSettings line = (PGAAnalogBoundsLineSettings)converter.ConvertFromString(text);
+        Assert.Equal(1.5f, line.Gradient);
+        Assert.Equal(-0.25f, line.Offset);
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = culture;
+      }
     }
   }
 }

@@ -12,7 +12,7 @@ namespace Lorrotro.Products.PGA.Settings
     {
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(PGAAnalogBoundsLineSettings))
+            if (destinationType == typeof(string))
                 return true;
 
             return base.CanConvertTo(context, destinationType);
@@ -23,9 +23,9 @@ namespace Lorrotro.Products.PGA.Settings
             if ((destinationType == typeof(string)) && (value is PGAAnalogBoundsLineSettings))
             {
                 PGAAnalogBoundsLineSettings ls = (PGAAnalogBoundsLineSettings)value;
-                // The float values are formatted with the current culture, so a decimal comma
-                // would add a second comma and stop ConvertFrom from parsing the text it produced.
-                return "Gradient: " + ls.Gradient.ToString() + ", Offset: " + ls.Offset.ToString();
+                // The float values are formatted with the invariant culture, so a decimal comma
+                // never adds a second comma and ConvertFrom can parse the text it produced.
+                return "Gradient: " + ls.Gradient.ToString(CultureInfo.InvariantCulture) + ", Offset: " + ls.Offset.ToString(CultureInfo.InvariantCulture);
             }
 
             return base.ConvertTo(context, culture, value, destinationType);
@@ -63,8 +63,8 @@ namespace Lorrotro.Products.PGA.Settings
                         // float.Parse tolerates the leading space left after each colon.
                         return new PGAAnalogBoundsLineSettings() 
                             {
-                                Gradient = float.Parse(first),
-                                Offset = float.Parse(second)
+                                Gradient = float.Parse(first, CultureInfo.InvariantCulture),
+                                Offset = float.Parse(second, CultureInfo.InvariantCulture)
                         };
                     }
                 }

@@ -11,7 +11,7 @@ namespace Lorrotro.Products.PGA.Settings
     {
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(PGACalState))
+            if (destinationType == typeof(string))
                 return true;
 
             return base.CanConvertTo(context, destinationType);

@@ -12,7 +12,7 @@ namespace Lorrotro.Products.PGA.Settings
     {
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(PGAGlobalAlarmSettings))
+            if (destinationType == typeof(string))
                 return true;
 
             return base.CanConvertTo(context, destinationType);

@@ -184,7 +184,7 @@ namespace Lorrotro.Products.PGA.Settings
                 // CalPoints[1] is used below, so MAX_CALPOINTS must stay at least 2.
                 CalPoints[0].CalbrationMaximum = 0.0f;
                 CalPoints[0].CalibrationMinimum = 0.0f;
-                CalPoints[0].CalibrationMinimum = 0.0f;
+                CalPoints[0].CalibrationValue = 0.0f;
                 CalPoints[0].Decimalplaces = 2;
                 // The CO2 zero point is marked fixed; the O2 branch never sets Fixed, so an
                 // earlier value stays.
@@ -213,7 +213,7 @@ namespace Lorrotro.Products.PGA.Settings
 
                 CalPoints[0].CalbrationMaximum = 25.0f;
                 CalPoints[0].CalibrationMinimum = 0.0f;
-                CalPoints[0].CalibrationMinimum = 0.0f;
+                CalPoints[0].CalibrationValue = 0.0f;
                 CalPoints[0].Decimalplaces = 2;
 
                 CalPoints[1].CalbrationMaximum = 25.0f;

@@ -230,8 +230,8 @@ namespace Lorrotro.Products.PGA.Settings
 
         #region public static methods
         /// <summary>
-        /// Replaces any existing file. If serialising throws, the old file is already deleted and
-        /// the writer is left open.
+        /// Replaces any existing file. If serialising throws, the old file is already deleted; the
+        /// writer is closed.
         /// </summary>
         public static void SaveSettingsToFile(string FilePath, PGASettings Settings)
         {
@@ -244,7 +244,7 @@ namespace Lorrotro.Products.PGA.Settings
                 File.Delete(FilePath);
             }
 
-            StreamWriter swFile = new StreamWriter(FilePath);
+            using StreamWriter swFile = new StreamWriter(FilePath);
             serializer.Serialize(swFile, Settings);
             swFile.Close();
         }
