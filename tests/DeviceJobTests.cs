@@ -5,6 +5,7 @@ using Lorrotro.Comms.FTDI;
 using Lorrotro.Products.PGA.Comms;
 using Lorrotro.Products.PGA.Datalogging;
 using Lorrotro.Products.PGA.Settings;
+using Lorrotro.Utils.STM32F10XBootloader;
 using Xunit;
 
 namespace Lorrotro.Tests
@@ -199,6 +200,17 @@ namespace Lorrotro.Tests
       Port.SetCommsMode(PGAPort.PGACommsMode.DEVICE_COMMS);
       byte[] flash = PGAFlashReader.ReadFlash(Port, PGAFlashReadMemoryLocation.INTERNAL_FLASH, 0x08000000, 21);
       Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 0xAA, 0xBB, 0xCC, 0xDD, 0xFF }, flash);
+
+      new BootLoadControl(Port).SetToBootloadMode();
+      Port.SetCommsMode(PGAPort.PGACommsMode.BOOTLOADER_COMMS);
+      STM32F10XBootloader loader = new STM32F10XBootloader(Port.PortDevice);
+      loader.Initialise();
+      loader.Get();
+      byte[] top = new byte[256];
+      top[255] = 0x5A;
+      loader.WriteMemory(0x0807FF00, 256, top);
+      Assert.Equal(top, loader.ReadMemory(0x0807FF00, 256));
+      new BootLoadControl(Port).ReturnFromBootloadMode();
     }
 
     [Fact]

@@ -266,7 +266,7 @@ namespace Lorrotro.Utils.STM32F10XBootloader
 				// Read bytes
 				_Port.Read(RecBytes, 0, VERSION_REPLY_LEN);
 				// Deserialise version
-				_Version = RecBytes[0] / 10.0f;
+				_Version = (RecBytes[0] >> 4) + (RecBytes[0] & 0x0F) / 10.0f;
 
 				// Expect another ACK
 				Data = (byte)_Port.ReadByte();
@@ -305,7 +305,7 @@ namespace Lorrotro.Utils.STM32F10XBootloader
 				// Must be 1-256 bytes to read
 				if (NoOfBytes < MIN_READ_WRITE_BYTES || NoOfBytes > MAX_READ_WRITE_BYTES) throw new ArgumentException("Invalid number of bytes");
 				// Must not read past end of flash memory
-				if (Address + NoOfBytes > MAX_FLASH_ADDRESS) throw new ArgumentException("Cannot read past end of flash memory");
+				if (Address + NoOfBytes - 1 > MAX_FLASH_ADDRESS) throw new ArgumentException("Cannot read past end of flash memory");
 				if (_Header == null) throw new ApplicationException("Header is not yet valid. Use Get() first.");
 				
 				TheBytes[0] = _Header.ReadMemCmd;
@@ -467,7 +467,7 @@ namespace Lorrotro.Utils.STM32F10XBootloader
 				// Must be 1-256 bytes to write
 				if (NoOfBytes < MIN_READ_WRITE_BYTES || NoOfBytes > MAX_READ_WRITE_BYTES) throw new ArgumentException("Invalid number of bytes");
 				// Must not write past end of flash memory
-				if (Address + NoOfBytes > MAX_FLASH_ADDRESS) throw new ArgumentException("Cannot write past end of flash memory");
+				if (Address + NoOfBytes - 1 > MAX_FLASH_ADDRESS) throw new ArgumentException("Cannot write past end of flash memory");
 				// Must not write past end of data array
 				if (NoOfBytes > Data.Length) throw new ArgumentException("No of bytes to write exceeds length of data passed");
 				if (_Header == null) throw new ApplicationException("Header is not yet valid. Use Get() first.");
