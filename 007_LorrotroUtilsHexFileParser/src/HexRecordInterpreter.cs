@@ -7,11 +7,11 @@ namespace Lorrotro.Utils.HexFileParser
     {
         /// <summary>
         /// 11 characters is the shortest record: a colon plus 5 bytes as hex pairs (count, two
-        /// address bytes, type, checksum). 523 is a colon plus 261 pairs, which is 255 data bytes
+        /// address bytes, type, checksum). 521 is a colon plus 260 pairs, which is 255 data bytes
         /// plus 5.
         /// </summary>
         private static int MIN_RECORD_LENGTH = 11;
-        private static int MAX_RECORD_LENGTH = 523;
+        private static int MAX_RECORD_LENGTH = 521;
 
         private static char RECORD_START_CHAR = ':';
 
