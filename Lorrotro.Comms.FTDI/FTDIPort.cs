@@ -33,7 +33,7 @@ namespace Lorrotro.Comms.FTDI
     private FT_Baud_Rate _baudrate = FT_Baud_Rate.FT_BAUD_9600;
     private int _bytestoread;
     private int _bytestowrite;
-    private bool _brake_state;
+    private bool _break_state;
     private bool _CDHolding;
     private bool _CtsHolding;
     private FT_DataBits _databits = FT_DataBits.FT_BITS_8;
@@ -44,10 +44,10 @@ namespace Lorrotro.Comms.FTDI
     private string _newline = "\n";
     private Parity _parity;
     private byte _parityreplace = 63;
-    private int _readbuffetsize = 4096;
-    private int _readtimeout = -1;
-    private int _recievedbytesthreshold = 1;
-    private bool _rtsenalble;
+    private int _readbuffersize = 4096;
+    private int _readtimeout = InfiniteTimeout;
+    private int _receivedbytesthreshold = 1;
+    private bool _rtsenable;
     private StopBits _stopbits = StopBits.FT_STOP_BITS_2;
     private int _write_buffer_size = 2048;
     private int _write_timeout;
@@ -152,7 +152,7 @@ namespace Lorrotro.Comms.FTDI
     {
       get
       {
-        return _brake_state;
+        return _break_state;
       }
       set
       {
@@ -181,7 +181,7 @@ namespace Lorrotro.Comms.FTDI
         }
         else
           throw new InvalidOperationException("Port is not open");
-        _brake_state = value;
+        _break_state = value;
       }
     }
 
@@ -265,7 +265,7 @@ namespace Lorrotro.Comms.FTDI
           // Bit 0x80 (128) of the modem status decides CDHolding. Each getter makes its own driver
           // call, so the three line properties read in turn are separate snapshots. For example,
           // status 0x30 gives CTS and DSR true and CD false.
-          _CDHolding = ((int) lpdwModemStatus & 128) == 128;
+          _CDHolding = (lpdwModemStatus & 128) == 128;
         }
         else
           throw new InvalidOperationException("Port is not open");
@@ -293,7 +293,7 @@ namespace Lorrotro.Comms.FTDI
             throw new IOException("See Internal Error for Details", ex);
           }
           // Bit 0x10 (16) of the modem status decides CtsHolding.
-          _CtsHolding = ((int) lpdwModemStatus & 16) == 16;
+          _CtsHolding = (lpdwModemStatus & 16) == 16;
         }
         else
           throw new InvalidOperationException("Port is not open");
@@ -361,7 +361,7 @@ namespace Lorrotro.Comms.FTDI
           catch (Exception ex) { throw new IOException("See Internal Error for Details", ex); }
 
           // Bit 0x20 (32) of the modem status decides DsrHolding.
-          _DsrHolding = ((int) lpdwModemStatus & 32) == 32;
+          _DsrHolding = (lpdwModemStatus & 32) == 32;
         }
         else
           throw new InvalidOperationException("Port is not open");
@@ -565,15 +565,15 @@ namespace Lorrotro.Comms.FTDI
     {
       get
       {
-        return _readbuffetsize;
+        return _readbuffersize;
       }
       set
       {
-        _readbuffetsize = value;
+        _readbuffersize = value;
       }
     }
 
-    [DefaultValue(-1)]
+    [DefaultValue(InfiniteTimeout)]
     [Browsable(true)]
     [MonitoringDescription("ReadTimeout")]
     public int ReadTimeout
@@ -603,11 +603,11 @@ namespace Lorrotro.Comms.FTDI
     {
       get
       {
-        return _recievedbytesthreshold;
+        return _receivedbytesthreshold;
       }
       set
       {
-        _recievedbytesthreshold = value;
+        _receivedbytesthreshold = value;
       }
     }
 
@@ -618,11 +618,11 @@ namespace Lorrotro.Comms.FTDI
     {
       get
       {
-        return _rtsenalble;
+        return _rtsenable;
       }
       set
       {
-        _rtsenalble = value;
+        _rtsenable = value;
       }
     }
 
@@ -895,10 +895,10 @@ namespace Lorrotro.Comms.FTDI
       // The port name is the device description matched with FT_OPEN_BY_DESCRIPTION. The bytes
       // stay pinned only inside the fixed block.
       byte[] bytes = asciiEncoding.GetBytes(_portname + "\0");
-      fixed (byte* numPtr1 = bytes)
+      fixed (byte* namePtr = bytes)
       {
         lock (_MainLock)
-          ftStatus = FT_OpenEx((void*) numPtr1, FT_Open_Flags.FT_OPEN_BY_DESCRIPTION, ref _m_hPort);
+          ftStatus = FT_OpenEx(namePtr, FT_Open_Flags.FT_OPEN_BY_DESCRIPTION, ref _m_hPort);
         ProcessFTDIError(ftStatus);
         try
         {
@@ -941,7 +941,7 @@ namespace Lorrotro.Comms.FTDI
             fixed (byte* serialPtr = serialBuffer)
             {
               fixed (byte* descriptionPtr = descriptionBuffer)
-                ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, (void*) null);
+                ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, null);
             }
             // PortName is assigned before _isopen becomes true because its setter throws once the
             // port is open. Padding spaces and the zero bytes after the description are stripped,
@@ -972,10 +972,10 @@ namespace Lorrotro.Comms.FTDI
       ftStatus = FT_STATUS.FT_OTHER_ERROR;
       ASCIIEncoding asciiEncoding = new ASCIIEncoding();
       byte[] bytes = asciiEncoding.GetBytes(SerialNum + "\0");
-      fixed (byte* numPtr1 = bytes)
+      fixed (byte* serialNumPtr = bytes)
       {
         lock (_MainLock)
-          ftStatus = FT_OpenEx((void*) numPtr1, FT_Open_Flags.FT_OPEN_BY_SERIAL_NUMBER, ref _m_hPort);
+          ftStatus = FT_OpenEx(serialNumPtr, FT_Open_Flags.FT_OPEN_BY_SERIAL_NUMBER, ref _m_hPort);
         ProcessFTDIError(ftStatus);
 
         try
@@ -1020,7 +1020,7 @@ namespace Lorrotro.Comms.FTDI
             fixed (byte* serialPtr = serialBuffer)
             {
               fixed (byte* descriptionPtr = descriptionBuffer)
-                ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, (void*) null);
+                ftStatus = FT_GetDeviceInfo(_m_hPort, ref pftType, ref lpdwID, serialPtr, descriptionPtr, null);
             }
           
             // Same ordering rule as Open: PortName must be assigned while _isopen is still false.
@@ -1052,19 +1052,19 @@ namespace Lorrotro.Comms.FTDI
       ProcessFTDIError(ftStatus);
       // With no devices attached the loop is skipped and an empty array is returned. Any failed
       // detail query throws, so a partial list is never returned.
-      FT_DevInfo[] ftDevInfoArray = new FT_DevInfo[(int) u32_nbr_devices];
+      FT_DevInfo[] ftDevInfoArray = new FT_DevInfo[u32_nbr_devices];
       byte[] serialNumber = new byte[16];
       byte[] description = new byte[64];
       uint pftHandle = 0;
       for (uint dwIndex = 0; dwIndex < u32_nbr_devices; ++dwIndex)
       {
-        fixed (byte* numPtr1 = serialNumber)
+        fixed (byte* serialPtr = serialNumber)
         {
-          fixed (byte* numPtr2 = description)
+          fixed (byte* descriptionPtr = description)
           {
             lock (_MainLock)
-              ftStatus = FT_GetDeviceInfoDetail(dwIndex, ref ftDevInfoArray[(int) dwIndex].Flags, ref ftDevInfoArray[(int) dwIndex].Type, ref ftDevInfoArray[(int) dwIndex].ID, 
-                                                     ref ftDevInfoArray[(int) dwIndex].LocId, numPtr1, numPtr2, ref pftHandle);
+              ftStatus = FT_GetDeviceInfoDetail(dwIndex, ref ftDevInfoArray[dwIndex].Flags, ref ftDevInfoArray[dwIndex].Type, ref ftDevInfoArray[dwIndex].ID, 
+                                                     ref ftDevInfoArray[dwIndex].LocId, serialPtr, descriptionPtr, ref pftHandle);
 
             ProcessFTDIError(ftStatus);
 
@@ -1072,24 +1072,24 @@ namespace Lorrotro.Comms.FTDI
         }
         // ID holds two 16-bit halves, VID in the upper and PID in the lower. For example,
         // 0x04036001 gives VID 0x0403 and PID 0x6001.
-        ftDevInfoArray[(int) dwIndex].PID = ftDevInfoArray[(int) dwIndex].ID & ushort.MaxValue;
-        ftDevInfoArray[(int) dwIndex].VID = (ftDevInfoArray[(int) dwIndex].ID >> 16) & ushort.MaxValue;
-        ftDevInfoArray[(int) dwIndex].SerialNumber = "";
-        ftDevInfoArray[(int) dwIndex].PortName = "";
+        ftDevInfoArray[dwIndex].PID = ftDevInfoArray[dwIndex].ID & ushort.MaxValue;
+        ftDevInfoArray[dwIndex].VID = (ftDevInfoArray[dwIndex].ID >> 16) & ushort.MaxValue;
+        ftDevInfoArray[dwIndex].SerialNumber = "";
+        ftDevInfoArray[dwIndex].PortName = "";
         // Bytes are copied up to the first zero byte. A buffer with no zero contributes all of its
         // bytes (16 for the serial number, 64 for the description). Each byte becomes one char
         // with no Encoding applied.
-        foreach (byte num in serialNumber)
+        foreach (byte character in serialNumber)
         {
-          if (num == 0)
+          if (character == 0)
             break;
-          ftDevInfoArray[(int) dwIndex].SerialNumber += (char) num;
+          ftDevInfoArray[dwIndex].SerialNumber += (char) character;
         }
-        foreach (byte num in description)
+        foreach (byte character in description)
         {
-          if (num == 0)
+          if (character == 0)
             break;
-          ftDevInfoArray[(int) dwIndex].PortName += (char) num;
+          ftDevInfoArray[dwIndex].PortName += (char) character;
         }
       }
       return ftDevInfoArray;
@@ -1097,7 +1097,7 @@ namespace Lorrotro.Comms.FTDI
 
     public int Read(byte[] buffer, int offset, int count)
     {
-      int num = 0;
+      int index = 0;
       if (offset < 0 || count < 0)
         throw new ArgumentOutOfRangeException("Value of offset and count can not be negative");
       if (buffer == null)
@@ -1115,8 +1115,8 @@ namespace Lorrotro.Comms.FTDI
         // One driver read per byte. Any failure, including FTDIException, is rethrown as
         // TimeoutException, and bytes read before it stay in the buffer. On success the return
         // value is always count.
-        for (; num < count; ++num)
-          buffer[offset + num] = (byte) ReadChar();
+        for (; index < count; ++index)
+          buffer[offset + index] = (byte) ReadChar();
       }
       catch (Exception ex)
       {
@@ -1127,7 +1127,7 @@ namespace Lorrotro.Comms.FTDI
 
     public int Read(char[] buffer, int offset, int count)
     {
-      int num = 0;
+      int index = 0;
       if (offset < 0 || count < 0)
         throw new ArgumentOutOfRangeException("Value of offset and count can not be negative");
       if (buffer == null)
@@ -1141,8 +1141,8 @@ namespace Lorrotro.Comms.FTDI
       try
       {
         // Each byte is widened straight to a char. The Encoding property is not used.
-        for (; num < count; ++num)
-          buffer[offset + num] = (char) ReadChar();
+        for (; index < count; ++index)
+          buffer[offset + index] = (char) ReadChar();
       }
       catch (Exception ex)
       {
@@ -1155,13 +1155,13 @@ namespace Lorrotro.Comms.FTDI
     {
       ftStatus = FT_STATUS.FT_OTHER_ERROR;
       uint lpdwBytesReturned = 0;
-      byte[] numArray = new byte[1];
+      byte[] buffer = new byte[1];
       if (_isopen)
       {
-        fixed (byte* numPtr = numArray)
+        fixed (byte* bufferPtr = buffer)
         {
           lock (_MainLock)
-            ftStatus = FT_Read(_m_hPort, (void*) numPtr, 1U, ref lpdwBytesReturned);
+            ftStatus = FT_Read(_m_hPort, bufferPtr, 1U, ref lpdwBytesReturned);
           
           ProcessFTDIError(ftStatus);
         }
@@ -1172,20 +1172,20 @@ namespace Lorrotro.Comms.FTDI
       }
       else
         throw new InvalidOperationException("The port is not open");
-      return (int) numArray[0];
+      return buffer[0];
     }
 
     public unsafe int ReadChar()
     {
       ftStatus = FT_STATUS.FT_OTHER_ERROR;
       uint lpdwBytesReturned = 0;
-      byte[] numArray = new byte[1];
+      byte[] buffer = new byte[1];
       if (_isopen)
       {
-        fixed (byte* numPtr = numArray)
+        fixed (byte* bufferPtr = buffer)
         {
           lock (_MainLock)
-            ftStatus = FT_Read(_m_hPort, (void*)numPtr, 1U, ref lpdwBytesReturned);
+            ftStatus = FT_Read(_m_hPort, bufferPtr, 1U, ref lpdwBytesReturned);
 
           ProcessFTDIError(ftStatus);
         }
@@ -1195,13 +1195,13 @@ namespace Lorrotro.Comms.FTDI
       }
       else
         throw new InvalidOperationException("The port is not open");
-      return (int) numArray[0];
+      return buffer[0];
     }
 
     public string ReadExisting()
     {
       string str = "";
-      char[] chArray = new char[100];
+      char[] buffer = new char[100];
       if (!_isopen)
         throw new InvalidOperationException("Port is not open");
       int bytesToRead = BytesToRead;
@@ -1211,8 +1211,8 @@ namespace Lorrotro.Comms.FTDI
         bytesToRead = 99;
       if (bytesToRead > 0)
       {
-        Read(chArray, 0, bytesToRead);
-        str = new string(chArray, 0, bytesToRead);
+        Read(buffer, 0, bytesToRead);
+        str = new string(buffer, 0, bytesToRead);
       }
       return str;
     }
@@ -1222,19 +1222,19 @@ namespace Lorrotro.Comms.FTDI
       if (!_isopen)
         throw new InvalidOperationException("Port is not open");
       string str = "";
-      int num = 0;
+      int character = 0;
       try
       {
         do
         {
-          num = ReadChar();
+          character = ReadChar();
           // Stops on byte 13 (CR) only, regardless of NewLine. The CR is dropped and every other
           // byte, line feeds included, is kept. Without a CR, the loop runs until ReadChar times
           // out.
-          if (num != 13)
-            str += (char)num;
+          if (character != 13)
+            str += (char)character;
         }
-        while (num != 13);
+        while (character != 13);
       }
       catch (TimeoutException)
       {
@@ -1265,10 +1265,10 @@ namespace Lorrotro.Comms.FTDI
       byte[] bytes = asciiEncoding.GetBytes(text);
       int length = text.Length;
       uint lpdwBytesWritten = 0;
-      fixed (byte* numPtr = bytes)
+      fixed (byte* bufferPtr = bytes)
       {
         lock (_MainLock)
-          ftStatus = FT_Write(_m_hPort, (void*)numPtr, (uint) length, ref lpdwBytesWritten);
+          ftStatus = FT_Write(_m_hPort, bufferPtr, (uint) length, ref lpdwBytesWritten);
           
         ProcessFTDIError(ftStatus);
       }
@@ -1282,15 +1282,12 @@ namespace Lorrotro.Comms.FTDI
       lock (_MainLock)
         ftStatus = FT_Purge(_m_hPort, 1U);
       ProcessFTDIError(ftStatus);
-      byte[] numArray = new byte[1];
-      numArray[0] = Value;
-      byte[] buffer = numArray;
-      uint length = 1;
+      byte[] buffer = new byte[] { Value };
       uint lpdwBytesWritten = 0;
-      fixed (byte* numPtr = buffer)
+      fixed (byte* bufferPtr = buffer)
       {
         lock (_MainLock)
-          ftStatus = FT_Write(_m_hPort, (void*)numPtr, length, ref lpdwBytesWritten);
+          ftStatus = FT_Write(_m_hPort, bufferPtr, 1U, ref lpdwBytesWritten);
 
         ProcessFTDIError(ftStatus);
       }
@@ -1306,10 +1303,10 @@ namespace Lorrotro.Comms.FTDI
       uint lpdwBytesWritten = 0;
       // &buffer[offset] needs offset to be a valid index. An empty array throws
       // IndexOutOfRangeException after the purge but before anything is written.
-      fixed (byte* numPtr = &buffer[offset])
+      fixed (byte* bufferPtr = &buffer[offset])
       {
         lock (_MainLock)
-          ftStatus = FT_Write(_m_hPort, (void*)numPtr, (uint) count, ref lpdwBytesWritten);
+          ftStatus = FT_Write(_m_hPort, bufferPtr, (uint) count, ref lpdwBytesWritten);
         ProcessFTDIError(ftStatus);
       }
     }
@@ -1323,10 +1320,10 @@ namespace Lorrotro.Comms.FTDI
       ProcessFTDIError(ftStatus);
       uint lpdwBytesWritten = 0;
       // Each char is sent as one ASCII byte, the reverse of Read(char[]).
-      fixed (byte* numPtr = new ASCIIEncoding().GetBytes(buffer, offset, count))
+      fixed (byte* bufferPtr = new ASCIIEncoding().GetBytes(buffer, offset, count))
       {
         lock (_MainLock)
-          ftStatus = FT_Write(_m_hPort, (void*) numPtr, (uint) count, ref lpdwBytesWritten);
+          ftStatus = FT_Write(_m_hPort, bufferPtr, (uint) count, ref lpdwBytesWritten);
         ProcessFTDIError(ftStatus);
       }
     }
