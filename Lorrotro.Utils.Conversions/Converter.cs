@@ -1,11 +1,11 @@
 using System;
 
+namespace Lorrotro.Utils.Conversions
+{
 	/// <summary>
 	/// A class to perform conversions between different data structures
 	/// </summary>
 	/// <DateModified>28/07/2004 9:19:41 AM</DateModified>
-namespace Lorrotro.Utils.Conversions
-{
 	public class Converter
 	{
 		/// <summary>
@@ -309,7 +309,7 @@ namespace Lorrotro.Utils.Conversions
 				temp = (uint) (65536 * Bytes[2]);
 				temp += (uint) (256 * Bytes[1]);
 				temp += (uint) Bytes[0];
-				return (uint) temp;
+				return temp;
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace Lorrotro.Utils.Conversions
 			{
 				try
 				{
-					Output = new DateTime(Bytes[2] + 256 * Bytes[3], (int) Bytes[1], (int) Bytes[0]);
+					Output = new DateTime(Bytes[2] + 256 * Bytes[3], Bytes[1], Bytes[0]);
 				}
 				catch
 				{
@@ -995,7 +995,7 @@ namespace Lorrotro.Utils.Conversions
 				throw new ArgumentOutOfRangeException();
 			}
 
-			if(((float) f).Equals((float) float.NaN))
+			if(f.Equals(float.NaN))
 			{
 				throw new ArgumentOutOfRangeException();
 			}
@@ -1006,7 +1006,7 @@ namespace Lorrotro.Utils.Conversions
 			BytesTempData[0] = 0;
 			f = BitConverter.ToSingle(BytesTempData,0);
 
-			byte BytesExponenet, HiOriginal, LoOriginal;
+			byte BytesExponent, HiOriginal, LoOriginal;
 			byte[] BytesOut = new byte[3];
 			float input = Math.Abs(f);
 
@@ -1025,14 +1025,14 @@ namespace Lorrotro.Utils.Conversions
 					throw new ArgumentOutOfRangeException();
 				}
 			}
-			ushort f23BitMask = 0x7FFF; // a bit mask
+			ushort f15BitMask = 0x7FFF; // a bit mask
 
 			// Determine exponent using log base 2 of absolute value
-			BytesExponenet = (byte)((Math.Log(input) / Math.Log(2)) + 127);
+			BytesExponent = (byte)((Math.Log(input) / Math.Log(2)) + 127);
 
 			// Determine the 15 bit mantissa, normalised using the exponent above.
 			// Store 16 bit temp to drop the implied leading bit of the mantissa.
-			ushort TempMantissaBits = (ushort)((ushort)(input * Math.Pow(2, 142 - BytesExponenet)) & f23BitMask);
+			ushort TempMantissaBits = (ushort)((ushort)(input * Math.Pow(2, 142 - BytesExponent)) & f15BitMask);
 
 			// Get bytes representing 16 bit mantissa
 			byte[] Bytes = BitConverter.GetBytes(TempMantissaBits);
@@ -1052,7 +1052,7 @@ namespace Lorrotro.Utils.Conversions
 
 			// Populate the byte output array of 3 bytes.
 			// Exponent is stored as the 1st of 3bytes
-			BytesOut[0] = BytesExponenet;
+			BytesOut[0] = BytesExponent;
 
 			// Next the hi 8 bits of the mantissa followed by the last 8 bits.
 			BytesOut[1] = LoOriginal;
