@@ -72,7 +72,7 @@ namespace Lorrotro.Utils.HexFileParser
 
         /// <summary>
         /// Line endings are removed before the length check. Without that, a trailing CR or LF
-        /// would count toward the 11 to 523 character limits.
+        /// would count toward the 11 to 521 character limits.
         /// </summary>
         public static byte[] VerifyRecord(string Record)
         {
