@@ -629,7 +629,7 @@ namespace Lorrotro.Utils.STM32F10XBootloader
 				}
 				
 				// 0xFF asks for a full erase. It is followed by 0x00, which is its complement.
-				_Port.Write((byte)MAX_ERASE_PAGES);
+				_Port.Write(ERASE_ALL_CODE);
 				_Port.Write((byte)0x00);
 
 				// Expect another ACK
