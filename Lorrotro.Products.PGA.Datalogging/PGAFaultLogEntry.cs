@@ -78,11 +78,11 @@ namespace Lorrotro.Products.PGA.Datalogging
         {
             get
             {
-                return _FaultSource     ;
+                return _FaultSource;
             }
             set
             {
-                _FaultSource    = value;
+                _FaultSource = value;
             }
         }
     }

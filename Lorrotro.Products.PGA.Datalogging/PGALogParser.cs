@@ -412,7 +412,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                 WorkData[1] = Data[22];
                 // The battery voltage is stored in hundredths. For example, 370 becomes 3.70 V,
                 // printed as "3.700".
-                SensorReading = (float)(Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] }) / 100f);
+                SensorReading = Converter.UWORDFromBytes(new byte[] { WorkData[0], WorkData[1] }) / 100f;
                 LogEntry += SensorReading.ToString("F3", _Formatting);
 
                 // Core temperature

@@ -17,7 +17,7 @@ namespace Lorrotro.Products.PGA.Datalogging
         {
             int i = 0;
             int j = 0;
-            string entry;
+            string FaultIDText;
 
             try
             {
@@ -30,7 +30,7 @@ namespace Lorrotro.Products.PGA.Datalogging
                     File.Delete(Filepath);
                 }
 
-                // Open the CSV file
+                // Open the report file
                 using StreamWriter OutFile = new StreamWriter(File.Open(Filepath, FileMode.OpenOrCreate));
 
                 // Write the header
@@ -87,9 +87,9 @@ namespace Lorrotro.Products.PGA.Datalogging
                 OutFile.Write("\r\nDate\t\tTime\t\tFault ID\t\t\tFault param\tSet/cleared\r\n");
                 OutFile.Write("-------------------------------------------------------------------------------------------\r\n");
 
-                foreach (PGAFaultLogEntry entry2 in FaultLog)
+                foreach (PGAFaultLogEntry LogEntry in FaultLog)
                 {
-                    OutFile.Write(entry2.TimeStamp.ToShortDateString() + "\t" + entry2.TimeStamp.ToLongTimeString() + "\t");
+                    OutFile.Write(LogEntry.TimeStamp.ToShortDateString() + "\t" + LogEntry.TimeStamp.ToLongTimeString() + "\t");
                     // The meaning of FaultID depends on the device type. On a Pga device it maps
                     // straight to PGAFaultID and FaultSource is ignored. On other devices
                     // FaultSource selects which enum to decode against.
@@ -97,36 +97,36 @@ namespace Lorrotro.Products.PGA.Datalogging
                     {
                         // An ID with no PGAFaultID member prints as its number. For example, 30
                         // gives "30 - 30".
-                        entry = entry2.FaultID.ToString() + " - " + ((PGAFaultID)entry2.FaultID).ToString() + "\t\t";
-                        OutFile.Write(entry);
+                        FaultIDText = LogEntry.FaultID.ToString() + " - " + ((PGAFaultID)LogEntry.FaultID).ToString() + "\t\t";
+                        OutFile.Write(FaultIDText);
                     }
                     else
                     {
                         // Entries print as "source-id - name". For example, source 1 and ID 4 give
                         // "1-4 - SEN_FLT_COMMS".
-                        if (entry2.FaultSource == (byte)IncidentSourceEnum_t.DEVICE_ACTION)
+                        if (LogEntry.FaultSource == (byte)IncidentSourceEnum_t.DEVICE_ACTION)
                         {
-                            entry = entry2.FaultSource.ToString() + "-" + entry2.FaultID.ToString() + " - " + ((ActionsEnum_t)entry2.FaultID).ToString() + "\t\t";
+                            FaultIDText = LogEntry.FaultSource.ToString() + "-" + LogEntry.FaultID.ToString() + " - " + ((ActionsEnum_t)LogEntry.FaultID).ToString() + "\t\t";
                         }
-                        else if (entry2.FaultSource == (byte)IncidentSourceEnum_t.SENSOR_FAULT)
+                        else if (LogEntry.FaultSource == (byte)IncidentSourceEnum_t.SENSOR_FAULT)
                         {
-                            entry = entry2.FaultSource.ToString() + "-" + entry2.FaultID.ToString() + " - " + ((SensorFaultsEnum_t)entry2.FaultID).ToString() + "\t\t";
+                            FaultIDText = LogEntry.FaultSource.ToString() + "-" + LogEntry.FaultID.ToString() + " - " + ((SensorFaultsEnum_t)LogEntry.FaultID).ToString() + "\t\t";
                         }
-                        else if (entry2.FaultSource == (byte)IncidentSourceEnum_t.SYSTEM_FAULT)
+                        else if (LogEntry.FaultSource == (byte)IncidentSourceEnum_t.SYSTEM_FAULT)
                         {
-                            entry = entry2.FaultSource.ToString() + "-" + entry2.FaultID.ToString() + " - " + ((SystemFaultsEnum_t)entry2.FaultID).ToString() + "\t\t";
+                            FaultIDText = LogEntry.FaultSource.ToString() + "-" + LogEntry.FaultID.ToString() + " - " + ((SystemFaultsEnum_t)LogEntry.FaultID).ToString() + "\t\t";
                         }
                         else
                         {
                             // A source byte outside 0..2 still produces a row, so one odd entry
                             // does not stop the report.
-                            entry = entry2.FaultSource.ToString() + "-" + entry2.FaultID.ToString() + " - UNKNOWN FAULT\t\t";
+                            FaultIDText = LogEntry.FaultSource.ToString() + "-" + LogEntry.FaultID.ToString() + " - UNKNOWN FAULT\t\t";
                         }
 
-                        OutFile.Write(entry);
+                        OutFile.Write(FaultIDText);
                     }
-                    OutFile.Write(entry2.FaultParameter.ToString() + "\t\t");
-                    if (entry2.FaultCleared)
+                    OutFile.Write(LogEntry.FaultParameter.ToString() + "\t\t");
+                    if (LogEntry.FaultCleared)
                     {
                         OutFile.Write("Cleared\r\n");
                     }
