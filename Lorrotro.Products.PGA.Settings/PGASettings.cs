@@ -354,7 +354,7 @@ namespace Lorrotro.Products.PGA.Settings
         public void SetSubDefaults()
         {
             // The same as the hospitality set except that the O2 replacement period is one year,
-            // and CO and H2S are also set.
+            // and CO and H2 are also set.
             TypeSettings[(Byte)PGASensorType.SENSOR_CO2].CalibTimespan = 31536000;
             TypeSettings[(Byte)PGASensorType.SENSOR_CO2].ReplaceTimespan = 0;
             TypeSettings[(Byte)PGASensorType.SENSOR_O2].CalibTimespan = 7776000;

@@ -21,9 +21,9 @@ namespace Lorrotro.Products.PGA.Settings
         {
             if ((destinationType == typeof(string)) && (value is PGACalState))
             {
-                PGACalState ls = (PGACalState)value;
+                PGACalState state = (PGACalState)value;
                 // Booleans print as "True" or "False", which Boolean.Parse reads back.
-                return "OnDevice: " + ls.EnabledOnDevice.ToString() + ", Fixed: " + ls.Fixed.ToString();
+                return "OnDevice: " + state.EnabledOnDevice.ToString() + ", Fixed: " + state.Fixed.ToString();
             }
 
             return base.ConvertTo(context, culture, value, destinationType);
