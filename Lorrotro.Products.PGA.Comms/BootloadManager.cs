@@ -21,7 +21,7 @@ namespace Lorrotro.Products.PGA.Comms
         MemoryStream _MemStream;
 
         /// <summary>
-        /// Erasing works in 1024-byte pages; the page count below uses the literal 1024.
+        /// Erasing works in 1024-byte pages.
         /// </summary>
         const int NO_OF_BYTES_PER_PAGE = 1024;
 
@@ -179,9 +179,9 @@ namespace Lorrotro.Products.PGA.Comms
 
 
             Byte[] wdata = { 0xAB, 0xCD, 0x12, 0x34 };
-            _STBL.WriteMemory(0x8000000, 4, wdata);
+            _STBL.WriteMemory(STM32F10XBootloader.MIN_FLASH_ADDRESS, 4, wdata);
 
-            Byte[] readBack = _STBL.ReadMemory(0x8000000, 10);
+            Byte[] readBack = _STBL.ReadMemory(STM32F10XBootloader.MIN_FLASH_ADDRESS, 10);
 
             return readBack;
         }
@@ -207,10 +207,8 @@ namespace Lorrotro.Products.PGA.Comms
             int i;
             byte[] PageNos;
             // The bootloader write command takes at most 256 bytes at a time.
-            byte[] PageWriteBuffer = new byte[256]; //write data must be from 1 to 256 bytes in size
-            // Despite its name, this holds how many bytes are currently in the buffer and waiting
-            // to be written.
-            UInt32 BufferOverflow = 0; //count of bytes written to buffer
+            byte[] PageWriteBuffer = new byte[STM32F10XBootloader.MAX_READ_WRITE_BYTES]; //write data must be from 1 to 256 bytes in size
+            UInt32 BytesInBuffer = 0; //count of bytes written to buffer
             bool EnterFlag = true;   //flag indicating first data byte
 
             int Progress = 0;
@@ -245,14 +243,14 @@ namespace Lorrotro.Products.PGA.Comms
                 {
 
                     //erase just required pages
-                    if ( ( _HexHeader.LastDataAddress - 0x08000000) % 1024  == 0 )
+                    if ( ( _HexHeader.LastDataAddress - STM32F10XBootloader.MIN_FLASH_ADDRESS) % NO_OF_BYTES_PER_PAGE  == 0 )
                     {
-                        PagesRequired = (int)(_HexHeader.LastDataAddress - 0x08000000) / 1024;
+                        PagesRequired = (int)(_HexHeader.LastDataAddress - STM32F10XBootloader.MIN_FLASH_ADDRESS) / NO_OF_BYTES_PER_PAGE;
 
                     }
                     else
                     {
-                        PagesRequired = (int)(_HexHeader.LastDataAddress - 0x08000000) / 1024 + 1;
+                        PagesRequired = (int)(_HexHeader.LastDataAddress - STM32F10XBootloader.MIN_FLASH_ADDRESS) / NO_OF_BYTES_PER_PAGE + 1;
                     }
 
                     PageNos = new byte[PagesRequired];
@@ -274,7 +272,7 @@ namespace Lorrotro.Products.PGA.Comms
                     PageWriteBuffer[i] = 0;
                 }
 
-                BufferOverflow = 0;
+                BytesInBuffer = 0;
 
                 
                 EnterFlag = true;
@@ -305,10 +303,10 @@ namespace Lorrotro.Products.PGA.Comms
 
                             // Builds the base address from four data bytes, with the first byte as
                             // the most significant.
-                            Int32 bla = ((Record.Data[0] << 8 | Record.Data[1]) << 8 | Record.Data[2]) << 8 | Record.Data[3];
+                            Int32 StartAddress = ((Record.Data[0] << 8 | Record.Data[1]) << 8 | Record.Data[2]) << 8 | Record.Data[3];
 
-                            BaseAddress = (UInt32)bla;
-                            AbsAddress = (UInt32)bla;
+                            BaseAddress = (UInt32)StartAddress;
+                            AbsAddress = (UInt32)StartAddress;
 
                             break;
 
@@ -326,12 +324,12 @@ namespace Lorrotro.Products.PGA.Comms
                             DataLoadComplete = true;
 
                             // Writes any bytes still in the buffer before finishing.
-                            if (BufferOverflow > 0)
+                            if (BytesInBuffer > 0)
                             {
-                                _STBL.WriteMemory(WriteAddress, (int)BufferOverflow, PageWriteBuffer);
+                                _STBL.WriteMemory(WriteAddress, (int)BytesInBuffer, PageWriteBuffer);
 
-                                ProgramBytesWritten += (int)BufferOverflow;
-                                BufferOverflow = 0;
+                                ProgramBytesWritten += (int)BytesInBuffer;
+                                BytesInBuffer = 0;
 
                                 Progress = (ProgramBytesWritten * 100 / _HexHeader.NoOfProgramBytes);
                                 _BootBGW.ReportProgress(Progress, "Writing program data");
@@ -351,21 +349,21 @@ namespace Lorrotro.Products.PGA.Comms
                                 }
 
                                 AbsAddress = BaseAddress + Record.Address;
-                                if (BufferOverflow == 0)
+                                if (BytesInBuffer == 0)
                                 {
                                     // A new run of bytes starts at the address of its first
                                     // record.
                                     WriteAddress = AbsAddress;
                                 }
                                 //prevents loading large bytes counts in one go
-                                if ((BufferOverflow + (UInt32)Record.ByteCount > PageWriteBuffer.Length))
+                                if ((BytesInBuffer + (UInt32)Record.ByteCount > PageWriteBuffer.Length))
                                 {
 
                                     //write code to device
-                                    _STBL.WriteMemory(WriteAddress, (int)BufferOverflow, PageWriteBuffer);
+                                    _STBL.WriteMemory(WriteAddress, (int)BytesInBuffer, PageWriteBuffer);
 
-                                    ProgramBytesWritten += (int)BufferOverflow;
-                                    BufferOverflow = 0;
+                                    ProgramBytesWritten += (int)BytesInBuffer;
+                                    BytesInBuffer = 0;
 
                                     Progress = (ProgramBytesWritten * 100 / _HexHeader.NoOfProgramBytes);
                                     _BootBGW.ReportProgress(Progress, "Writing program data");
@@ -379,10 +377,10 @@ namespace Lorrotro.Products.PGA.Comms
                                     // because one write covers only contiguous addresses.
                                     if (AbsAddressEnd + 1 < AbsAddress)
                                     {
-                                        _STBL.WriteMemory(WriteAddress, (int)BufferOverflow, PageWriteBuffer);
+                                        _STBL.WriteMemory(WriteAddress, (int)BytesInBuffer, PageWriteBuffer);
 
-                                        ProgramBytesWritten += (int)BufferOverflow;
-                                        BufferOverflow = 0;
+                                        ProgramBytesWritten += (int)BytesInBuffer;
+                                        BytesInBuffer = 0;
 
                                         Progress = (ProgramBytesWritten * 100 / _HexHeader.NoOfProgramBytes);
                                         _BootBGW.ReportProgress(Progress, "Writing program data");
@@ -399,11 +397,11 @@ namespace Lorrotro.Products.PGA.Comms
                                 //transfer record contents.
                                 foreach (Byte B in Record.Data)
                                 {
-                                    PageWriteBuffer[BufferOverflow] = B; // increments write buffer element
+                                    PageWriteBuffer[BytesInBuffer] = B; // increments write buffer element
 
-                                    BufferOverflow++;
+                                    BytesInBuffer++;
 
-                                    if (BufferOverflow > (UInt32)PageWriteBuffer.Length)
+                                    if (BytesInBuffer > (UInt32)PageWriteBuffer.Length)
                                     {
                                         //should never happen as overflow check is performed earlier
                                         throw new ApplicationException("Write buffer overflow.");

@@ -26,7 +26,7 @@ namespace Lorrotro.Products.PGA.Comms
     /// The placeholder name and settings here match the device-mode constants, which is why
     /// _CurrentCommsMode starts as DEVICE_COMMS.
     /// </summary>
-    private FTDIPort _PortDevice = new FTDIPort("X", FT_Baud_Rate.FT_BAUD_230400, Parity.FT_PARITY_NONE, FT_DataBits.FT_BITS_8, StopBits.FT_STOP_BITS_2);
+    private FTDIPort _PortDevice = new FTDIPort("X", PGA_BAUD_RATE_DEVICE, PGA_PARITY_DEVICE, PGA_DATA_BITS, PGA_STOP_BITS_DEVICE);
     private bool _IsConnected = false;
     private PGADeviceID _CurrentDeviceID = null;
 

@@ -82,9 +82,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		private static void ReadAllSerialSensorSettings(PGAPort Port, PGASettings Settings)
 		{
-			// The enum is stepped as an integer, so the loop covers values 0 and 1 whatever those
-			// members are named.
-			for(PGASerialSensorID cnt=0;cnt<(PGASerialSensorID)2;cnt++)
+			for(PGASerialSensorID cnt=0;cnt<PGASerialSensorID.MAX_SERIAL_SENSORS;cnt++)
 			{
 				Settings.SerialSensors[(int)cnt].NodeAddress = ReadSerialSource(Port,cnt);
 				Settings.SerialSensors[(int)cnt].Enabled = ReadSerialOptions(Port,cnt);
@@ -98,7 +96,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		private static void ReadAllAnalogSensorSettings(PGAPort Port, PGASettings Settings)
 		{
-			for(PGAAnalogSensorID cnt=0;cnt<(PGAAnalogSensorID)2;cnt++)
+			for(PGAAnalogSensorID cnt=0;cnt<PGAAnalogSensorID.MAX_ANALOG_SENSORS;cnt++)
 			{
 				Settings.AnalogSensors[(int)cnt].ADCChannel = ReadAnalogueSource(Port,cnt);
 				Settings.AnalogSensors[(int)cnt].Enabled = ReadAnalogOptions(Port,cnt);
@@ -115,7 +113,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		private static void ReadAllSensorSettings(PGAPort Port, PGASettings Settings)
 		{
-			for(PGASensorID cnt=0;cnt<(PGASensorID)2;cnt++)
+			for(PGASensorID cnt=0;cnt<PGASensorID.MAX_SENSORS;cnt++)
 			{
 				// Replaces the array entry with the freshly decoded object. Every field set below
 				// lands on this new object, and whatever the previous entry held is dropped.
@@ -134,7 +132,7 @@ namespace Lorrotro.Products.PGA.Comms
 					Settings.Sensors[(int)cnt].SubSensorInfo = ReadSubSensorInfo(Port,cnt);
 					// Two calibration points per sensor. The byte index is cast to PGACalpointID,
 					// so points 0 and 1 are read, five messages each.
-					for(byte cnt2 = 0; cnt2 < 2; cnt2++)
+					for(byte cnt2 = 0; cnt2 < PGASettings.MAX_CALPOINTS; cnt2++)
 					{
 						Settings.Sensors[(int)cnt].CalPoints[cnt2].CalbrationMaximum = ReadCalMax(Port,cnt,(PGACalpointID)cnt2);
 						Settings.Sensors[(int)cnt].CalPoints[cnt2].CalibrationMinimum = ReadCalMin(Port,cnt,(PGACalpointID)cnt2);
@@ -174,7 +172,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		private static void WriteAllSensorSettings(PGAPort Port, PGASettings Settings)
 		{
-			for(PGASensorID cnt=0;cnt<(PGASensorID)2;cnt++)
+			for(PGASensorID cnt=0;cnt<PGASensorID.MAX_SENSORS;cnt++)
 			{
 				// Sent first for each sensor, ahead of its domains, ranges, calibration points and
 				// alarms.
@@ -192,7 +190,7 @@ namespace Lorrotro.Products.PGA.Comms
 					WriteSensorInputMaximum(Port,cnt,Settings.Sensors[(int)cnt].InputMax);
 					WriteSensorInputMinimum(Port,cnt,Settings.Sensors[(int)cnt].InputMin);
 					WriteSubSensorInfo(Port,cnt,Settings.Sensors[(int)cnt].SubSensorInfo);
-					for(byte cnt2 = 0; cnt2 < 2; cnt2++)
+					for(byte cnt2 = 0; cnt2 < PGASettings.MAX_CALPOINTS; cnt2++)
 					{
 						WriteCalMax(Port,cnt,(PGACalpointID)cnt2,Settings.Sensors[(int)cnt].CalPoints[cnt2].CalbrationMaximum);
 						WriteCalMin(Port,cnt,(PGACalpointID)cnt2,Settings.Sensors[(int)cnt].CalPoints[cnt2].CalibrationMinimum);
@@ -220,7 +218,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		private static void WriteAllSerialSensorSettings(PGAPort Port, PGASettings Settings)
 		{
-			for(PGASerialSensorID cnt=0;cnt<(PGASerialSensorID)2;cnt++)
+			for(PGASerialSensorID cnt=0;cnt<PGASerialSensorID.MAX_SERIAL_SENSORS;cnt++)
 			{
 				WriteSerialSource(Port,cnt,Settings.SerialSensors[(int)cnt].NodeAddress);
 				WriteSerialOptions(Port,cnt,Settings.SerialSensors[(int)cnt].Enabled);
@@ -233,7 +231,7 @@ namespace Lorrotro.Products.PGA.Comms
 		/// </summary>
 		private static void WriteAllAnalogSensorSettings(PGAPort Port, PGASettings Settings)
 		{
-			for(PGAAnalogSensorID cnt=0;cnt<(PGAAnalogSensorID)2;cnt++)
+			for(PGAAnalogSensorID cnt=0;cnt<PGAAnalogSensorID.MAX_ANALOG_SENSORS;cnt++)
 			{
 				WriteAnalogueSource(Port,cnt,Settings.AnalogSensors[(int)cnt].ADCChannel);
 				WriteAnalogOptions(Port,cnt,Settings.AnalogSensors[(int)cnt].Enabled);

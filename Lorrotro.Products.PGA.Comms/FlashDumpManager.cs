@@ -257,7 +257,7 @@ namespace Lorrotro.Products.PGA.Comms
                     throw new ApplicationException("Dump read cannot be used for this flash read type.");
                 }
 
-                StreamWriter _FileWriter;
+                StreamWriter FileWriter;
 
                 //work out file header, depending on ouput type.
                 //delete existing file
@@ -271,15 +271,15 @@ namespace Lorrotro.Products.PGA.Comms
 
                 // This writer only writes the header. Each block then reopens the file in Append
                 // mode, so this writer must be closed before the first read is queued.
-                _FileWriter = new StreamWriter(System.IO.File.Open(_DumpFilePath, FileMode.OpenOrCreate));
+                FileWriter = new StreamWriter(System.IO.File.Open(_DumpFilePath, FileMode.OpenOrCreate));
 
 
                 if (_OutputType == FlashDumpOutputType.ASCII_FILE)
                 {
-                    _FileWriter.Write("Path: " + _DumpFilePath + "\r\n");
-                    _FileWriter.Write("Start add: " + _StartAddress.ToString("X8") + "\r\n");
-                    _FileWriter.Write("End add: " + _EndAddress.ToString("X8") + "\r\n");
-                    _FileWriter.Write("Block size: " + _DownloadBlockSize.ToString() + "\r\n");
+                    FileWriter.Write("Path: " + _DumpFilePath + "\r\n");
+                    FileWriter.Write("Start add: " + _StartAddress.ToString("X8") + "\r\n");
+                    FileWriter.Write("End add: " + _EndAddress.ToString("X8") + "\r\n");
+                    FileWriter.Write("Block size: " + _DownloadBlockSize.ToString() + "\r\n");
                 }
                 else if (_OutputType == FlashDumpOutputType.CSV_DATALOG_FILE)
                 {
@@ -289,17 +289,17 @@ namespace Lorrotro.Products.PGA.Comms
                     {
                         // The same parser and settings are reused for every entry, so the header
                         // and the rows share one format version.
-                        _FileWriter.WriteLine(_LogParser.GetLogHeader(_LogFormatVersion, _DeviceSettings));
+                        FileWriter.WriteLine(_LogParser.GetLogHeader(_LogFormatVersion, _DeviceSettings));
 
                     }
                     else
                     {
-                        _FileWriter.Close();
+                        FileWriter.Close();
                         throw new ApplicationException("Cannot parse data log as no device settings have been provided");
                     }
                 }
 
-                _FileWriter.Close();
+                FileWriter.Close();
 
             }
 
@@ -328,7 +328,7 @@ namespace Lorrotro.Products.PGA.Comms
                 }
                 else
                 {
-                    Params.NoOfBytes = (int)(_DownloadBlockSize);
+                    Params.NoOfBytes = _DownloadBlockSize;
                 }
             }
 
@@ -530,7 +530,7 @@ namespace Lorrotro.Products.PGA.Comms
                     {
                         // Wrapped back to the lower bound; this only happens for a range where the
                         // start is past the end.
-                        _NextAddress = (uint)_LowerAddressBound;
+                        _NextAddress = _LowerAddressBound;
                     }
 
                     //init data read params
@@ -569,14 +569,14 @@ namespace Lorrotro.Products.PGA.Comms
                                 }
                                 else
                                 {
-                                    Params.NoOfBytes = (int)(_DownloadBlockSize);
+                                    Params.NoOfBytes = _DownloadBlockSize;
                                 }
                             }
                             else //wrapped around to before end address
                             {
                                 // Reached when the cursor is still above EndAddress but at least
                                 // one block away from the upper bound; a full block is read.
-                                Params.NoOfBytes = (int)(_DownloadBlockSize);
+                                Params.NoOfBytes = _DownloadBlockSize;
                             }
                         }
                     }

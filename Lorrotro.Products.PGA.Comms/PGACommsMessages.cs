@@ -172,10 +172,10 @@ namespace Lorrotro.Products.PGA.Comms
             if (14 != Reply.Length)
                 throw new ApplicationException("Incorrect reply length");
 
-            if ("ivr" != Reply.Substring(3, 3))
+            if ("ivr" != Reply.Substring(COMMAND_START_INDEX, 3))
                 throw new ApplicationException("Incorrect reply characters");
 
-            ReleaseVersion = Converter.ByteFromHexString(Reply.Substring(6, 2));
+            ReleaseVersion = Converter.ByteFromHexString(Reply.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
             DebugVersion = Converter.ByteFromHexString(Reply.Substring(8, 2));
 
         }
@@ -240,7 +240,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (":FFisr" != Message.Substring(0, ":FFisr".Length))
                 throw new ApplicationException("Incorrect reply characters");
 
-            SerialNumLength = Converter.ByteFromHexString(Message.Substring(6, 2));
+            SerialNumLength = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
             // The embedded length must account for every character between the length byte and the
             // checksum. Example: a 5-character serial number needs a 17-character reply.
@@ -279,7 +279,7 @@ namespace Lorrotro.Products.PGA.Comms
 
             // The byte is cast without an Enum.IsDefined check, so a value the enum does not name
             // still comes back as an AspidaDeviceType.
-            return (AspidaDeviceType) Converter.ByteFromHexString(Message.Substring(6, 2));           
+            return (AspidaDeviceType) Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));           
 
         }
 
@@ -333,10 +333,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("omr" != Message.Substring(3, 3))
+                if ("omr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                Enabled = Converter.ByteFromHexString(Message.Substring(6, 2));
+                Enabled = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 switch (Enabled)
                 {
@@ -394,10 +394,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("onr" != Message.Substring(3, 3))
+                if ("onr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                Enabled = Converter.ByteFromHexString(Message.Substring(6, 2));
+                Enabled = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 switch (Enabled)
                 {
@@ -490,10 +490,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("obr" != Message.Substring(3, 3))
+                if ("obr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = (PGABrand)Converter.ByteFromHexString(Message.Substring(6, 2));
+                RetVal = (PGABrand)Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
                 if (false == Enum.IsDefined(typeof(PGABrand), RetVal))
                     throw new ApplicationException("Invalid brand enumeration.");
 
@@ -541,10 +541,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("oar" != Message.Substring(3, 3))
+                if ("oar" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                OptionsByte = Converter.ByteFromHexString(Message.Substring(6, 2));
+                OptionsByte = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 // Bit 0 is alarm muting and bit 1 is alarm latching. This is the same layout
                 // GetGlobalAlarmOptionsWriteMessage encodes, and the other bits are ignored.
@@ -816,10 +816,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x12 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("orr" != Message.Substring(3, 3))
+                if ("orr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.UInt32FromHexString(Message.Substring(6, 8));
+                RetVal = Converter.UInt32FromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -889,10 +889,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x12 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("ocr" != Message.Substring(3, 3))
+                if ("ocr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.UInt32FromHexString(Message.Substring(6, 8));
+                RetVal = Converter.UInt32FromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -956,10 +956,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("ovr" != Message.Substring(3, 3))
+                if ("ovr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                status = Converter.ByteFromHexString(Message.Substring(6, 2));
+                status = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 switch (status)
                 {
@@ -1044,10 +1044,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (14 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("sor" != Message.Substring(3, 3))
+                if ("sor" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                OptionsByte = Converter.ByteFromHexString(Message.Substring(6, 2));
+                OptionsByte = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 // Options bits: 0 = enabled, 1 = TWA, 2 = wizard calibration, 3 = field
                 // replaceable. GetSensorOptionsWriteMessage uses the same bits.
@@ -1214,10 +1214,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x24 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("sar" != Message.Substring(3, 3))
+                if ("sar" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                OptionsByte = Converter.ByteFromHexString(Message.Substring(6, 2));
+                OptionsByte = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (0x00 == (OptionsByte & 0x01))
                     RetVal.Enabled = false;
@@ -1350,10 +1350,10 @@ namespace Lorrotro.Products.PGA.Comms
             if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                 throw new ArgumentException("Incorrect reply length");
 
-            if ("scr" != Message.Substring(3, 3))
+            if ("scr" != Message.Substring(COMMAND_START_INDEX, 3))
                 throw new ApplicationException("Incorrect reply commands");
 
-            ReadVal = (CalStatByteValidFlagValues) Converter.ByteFromHexString(Message.Substring(6, 2));
+            ReadVal = (CalStatByteValidFlagValues) Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
             switch ((CalStatByteValidFlagValues)ReadVal)
             {
                 case CalStatByteValidFlagValues.CAL_IDLE:
@@ -1411,7 +1411,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (Message.Substring(0, 6) != ":FFspr")
                 throw new ApplicationException("Incorrect reply commands");
 
-            RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+            RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
 
 
             return RetVal;
@@ -1447,7 +1447,7 @@ namespace Lorrotro.Products.PGA.Comms
                 throw new ApplicationException("Incorrect reply commands");
 
             // Read as Int32 and cast so that counters above 0x7FFFFFFF keep their bit pattern.
-            uint RetVal = (uint)Converter.Int32FromHexString(Message.Substring(6, 8));
+            uint RetVal = (uint)Converter.Int32FromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
 
             return RetVal;
         }
@@ -1511,7 +1511,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (Message.Substring(0, 6) != ":FFsgr")
                 throw new ApplicationException("Incorrect reply commands");
 
-            uint RetVal = (uint)Converter.Int32FromHexString(Message.Substring(6, 8));
+            uint RetVal = (uint)Converter.Int32FromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
 
             return RetVal;
         }
@@ -1581,7 +1581,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (Message.Substring(0, ":FFsnr".Length) != ":FFsnr")
                 throw new ApplicationException("Incorrect reply commands.");
 
-            SerialNumLength = Converter.ByteFromHexString(Message.Substring(6, 2));
+            SerialNumLength = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
             // The embedded length is not checked against the reply length. If it runs past the end
             // of the string, Substring throws ArgumentOutOfRangeException.
@@ -1673,10 +1673,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("sur" != Message.Substring(3, 3))
+                if ("sur" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                Unit = Converter.ByteFromHexString(Message.Substring(6, 2));
+                Unit = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (false == Enum.IsDefined(typeof(PGAUnitType), (PGAUnitType)Unit))
                         throw new ApplicationException("Invalid sensor type.");
@@ -1754,10 +1754,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("ser" != Message.Substring(3, 3))
+                if ("ser" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                Domain = Converter.ByteFromHexString(Message.Substring(6, 2));
+                Domain = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (false == Enum.IsDefined(typeof(PGADomainType), (PGADomainType)Domain))
                     throw new ApplicationException("Invalid sensor type.");
@@ -1834,10 +1834,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("skr" != Message.Substring(3, 3))
+                if ("skr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                Domain = Converter.ByteFromHexString(Message.Substring(6, 2));
+                Domain = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (false == Enum.IsDefined(typeof(PGAUnitType), (PGAUnitType)Domain))
                     throw new ApplicationException("Invalid sensor type.");
@@ -1900,10 +1900,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (18 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("srr" != Message.Substring(3, 3))
+                if ("srr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -1967,10 +1967,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (18 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("sxr" != Message.Substring(3, 3))
+                if ("sxr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -2047,10 +2047,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (18 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("shr" != Message.Substring(3, 3))
+                if ("shr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -2120,10 +2120,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (18 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("sir" != Message.Substring(3, 3))
+                if ("sir" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -2196,11 +2196,11 @@ namespace Lorrotro.Products.PGA.Comms
                 if (14 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("ssr" != Message.Substring(3, 3))
+                if ("ssr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
                 
                 RetVal.DataLink = (DataLinkEnum_t)Converter.ByteFromHexString(
-                                                                Message.Substring(6, 2));
+                                                                Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 // COMMAND_START_INDEX + 5 = 8, the second data byte, which follows the data link
                 // byte at index 6.
@@ -2292,10 +2292,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (18 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("cnr" != Message.Substring(3, 3))
+                if ("cnr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -2325,10 +2325,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (18 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("cxr" != Message.Substring(3, 3))
+                if ("cxr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -2436,10 +2436,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x12 != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("cvr" != Message.Substring(3, 3))
+                if ("cvr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
             }
             catch (Exception Exc)
             {
@@ -2499,10 +2499,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("csr" != Message.Substring(3, 3))
+                if ("csr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                ByteVal = Converter.ByteFromHexString(Message.Substring(6, 2));
+                ByteVal = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
                 // Bit 0 is enabled on device and bit 1 is fixed. GetCalPointStateWriteMessage uses
                 // the same bits.
                 if (0x01 == (ByteVal & 0x01)) //bit 0 = enabled on device
@@ -2613,7 +2613,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (Message.Substring(0, 6) != ":FFcpr")
                 throw new ApplicationException("Incorrect reply commands");
             
-            byte RetVal = Converter.ByteFromHexString(Message.Substring(6, 2));
+            byte RetVal = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
             return RetVal;
         }
@@ -2751,10 +2751,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("tlr" != Message.Substring(3, 3))
+                if ("tlr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                TempVal = Converter.ByteFromHexString(Message.Substring(6, 2));
+                TempVal = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
                 // Only bit 0 is read, so any other bits in the byte are ignored.
                 if (0x01 == (TempVal & 0x01))
                 {
@@ -2811,10 +2811,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("dor" != Message.Substring(3, 3))
+                if ("dor" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                TempVal = Converter.ByteFromHexString(Message.Substring(6, 2));
+                TempVal = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
                 if (false == Enum.IsDefined(typeof(LoggingRate), (LoggingRate)TempVal))
                     throw new ApplicationException("Invalid logging rate.");
 
@@ -3237,10 +3237,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x1A != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("air" != Message.Substring(3, 3))
+                if ("air" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal.ADCVoltage = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal.ADCVoltage = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
                 RetVal.RawSensor  = Converter.FloatFromIEEE32HexString(Message.Substring(14, 8));
             }
             catch (Exception Exc)
@@ -3319,10 +3319,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x1A != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("abr" != Message.Substring(3, 3))
+                if ("abr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                RetVal.Gradient = Converter.FloatFromIEEE32HexString(Message.Substring(6, 8));
+                RetVal.Gradient = Converter.FloatFromIEEE32HexString(Message.Substring(OPTION_READ_DATA_START_INDEX, NO_OF_HEX_CHARS_PER_U32));
                 RetVal.Offset   = Converter.FloatFromIEEE32HexString(Message.Substring(14, 8));
             }
             catch (Exception Exc)
@@ -3399,10 +3399,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("aor" != Message.Substring(3, 3))
+                if ("aor" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                OptionsByte = Converter.ByteFromHexString(Message.Substring(6, 2));
+                OptionsByte = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (0x01 == (1 & OptionsByte))
                     RetVal = true;
@@ -3482,10 +3482,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("asr" != Message.Substring(3, 3))
+                if ("asr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                Source = Converter.ByteFromHexString(Message.Substring(6, 2));
+                Source = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (false == Enum.IsDefined(typeof(ADCChannelEnum_t), (ADCChannelEnum_t)Source))
                     throw new ApplicationException("Invalid sensor type.");
@@ -3563,10 +3563,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("ror" != Message.Substring(3, 3))
+                if ("ror" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                OptionsByte = Converter.ByteFromHexString(Message.Substring(6, 2));
+                OptionsByte = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
 
                 if (0x01 == (1 & OptionsByte))
                     RetVal = true;
@@ -3627,10 +3627,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("rsr" != Message.Substring(3, 3))
+                if ("rsr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                return Converter.ByteFromHexString(Message.Substring(6, 2));
+                return Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
             }
             catch (Exception Exc)
             {
@@ -3719,10 +3719,10 @@ namespace Lorrotro.Products.PGA.Comms
                 if (0x1C != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("acr" != Message.Substring(3, 3))
+                if ("acr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
-                byte IsUsed = Converter.ByteFromHexString(Message.Substring(6, 2));
+                byte IsUsed = Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
                 if (0x01 == (1 & IsUsed))
                     RetVal.IsUsed = true;
                 else
@@ -3807,12 +3807,12 @@ namespace Lorrotro.Products.PGA.Comms
                 if (USERNAME_READ_MIN_REPLY_LEN != Message.Length)
                     throw new ApplicationException("Incorrect reply length.");
 
-                if ("rcr" != Message.Substring(3, 3))
+                if ("rcr" != Message.Substring(COMMAND_START_INDEX, 3))
                     throw new ApplicationException("Incorrect reply commands.");
 
                 // Cast first, then checked with Enum.IsDefined, because a cast from a byte never
                 // fails on its own.
-                PGASerialChannel Temp = (PGASerialChannel)Converter.ByteFromHexString(Message.Substring(6, 2));
+                PGASerialChannel Temp = (PGASerialChannel)Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
                 if (false == Enum.IsDefined(typeof(PGASerialChannel), Temp))
                     throw new ApplicationException("Unknown channel specified.");
 
