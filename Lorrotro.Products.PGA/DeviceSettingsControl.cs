@@ -105,7 +105,7 @@ namespace Lorrotro.Products.PGA
 				VersionLbl.Text = "Aspida ";
 			}
 
-			// For example, release 9 and debug 2 on an HBR brand sub unit gives "Sub Aspida (HBOT)
+			// For example, release 9 and debug 2 on an HBOT brand sub unit gives "Sub Aspida (HBOT)
 			// v9.2".
 			VersionLbl.Text += "v" + Settings.ReleaseVersion.ToString() 
 				+ "." + Settings.DebugVersion.ToString();
@@ -159,16 +159,16 @@ namespace Lorrotro.Products.PGA
 
 		private void UserCheckbox_CheckedChanged(object sender, System.EventArgs e)
 		{
-			bool zoneTypeChecked = ((CheckBox)sender).Checked;
+			bool userChecked = ((CheckBox)sender).Checked;
 		}
 
 		private void User1Checkbox_CheckedChanged(object sender, System.EventArgs e)
 		{
 			PGASettings settings = PGASettings.GetInstance;
 
-			bool zoneTypeChecked = ((CheckBox)sender).Checked;
+			bool userChecked = ((CheckBox)sender).Checked;
 
-			if (zoneTypeChecked)
+			if (userChecked)
 			{
 				User2Checkbox.Enabled = true;
 				User1Textbox.Enabled = true;
@@ -189,9 +189,9 @@ namespace Lorrotro.Products.PGA
 		{
 			PGASettings settings = PGASettings.GetInstance;
 
-			bool zoneTypeChecked = ((CheckBox)sender).Checked;
+			bool userChecked = ((CheckBox)sender).Checked;
 
-			if (zoneTypeChecked)
+			if (userChecked)
 			{
 				User2Textbox.Enabled = true;
 			}

@@ -57,11 +57,11 @@ namespace Lorrotro.Products.PGA
 
         private void ProcessCalPanel()
         {
-            PGASettings _settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
             UpdateCalPanel();
             // The panel is forced visible only for a calibration point that is not Fixed.
             // Otherwise it keeps whatever visibility the radio handler set.
-            if (!_settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalState.Fixed )
+            if (!settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalState.Fixed )
             {
               
                 SpanCalPanel.Visible = true;
@@ -105,28 +105,28 @@ namespace Lorrotro.Products.PGA
         }
         private void UpdateCalPanel()
         {
-            PGASettings _settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
            
             AtmPresBarUpDown.Value = (decimal)PGASettings.AtmosPressure ;
             // Limits and default value come from the selected sensor and calibration type, in
             // stored units. They are converted to calibration units below.
-            decimal _max = (decimal)_settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalbrationMaximum;
-            decimal _min = (decimal)_settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalibrationMinimum;
+            decimal max = (decimal)settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalbrationMaximum;
+            decimal min = (decimal)settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalibrationMinimum;
 
-            decimal _value = (decimal)_settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalibrationValue;
+            decimal value = (decimal)settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].CalibrationValue;
           
             string unitName;
 
-            _max = (decimal)PGASettings.GetCalUnits(_settings.Sensors[(int)_ParentWizard.Sensor ].CalibDomain, (float)_max);
-            _min = (decimal)PGASettings.GetCalUnits(_settings.Sensors[(int)_ParentWizard.Sensor].CalibDomain, (float)_min);
+            max = (decimal)PGASettings.GetCalUnits(settings.Sensors[(int)_ParentWizard.Sensor ].CalibDomain, (float)max);
+            min = (decimal)PGASettings.GetCalUnits(settings.Sensors[(int)_ParentWizard.Sensor].CalibDomain, (float)min);
 
-            _value = (decimal)PGASettings.GetCalUnits(_settings.Sensors[(int)_ParentWizard.Sensor].CalibDomain , (float)_value);
+            value = (decimal)PGASettings.GetCalUnits(settings.Sensors[(int)_ParentWizard.Sensor].CalibDomain , (float)value);
 
             // The step equals one unit of the last shown digit, so DecimalPlaces 2 gives 0.01.
             GasPercentUpDown.Increment = (decimal)(1 / Math.Pow(10, GasPercentUpDown.DecimalPlaces));
              // Ranges above 10000 are shown in % by dividing by 10000, otherwise in ppm unchanged.
              // For example, a maximum of 50000 becomes 5 %, while 8000 stays 8000 ppm.
-             if (_max >10000)
+             if (max >10000)
              {
                 _ParentWizard.CalGasFactor  = 10000;    
                 unitName = "%";
@@ -137,23 +137,23 @@ namespace Lorrotro.Products.PGA
                 _ParentWizard.CalGasFactor = 1f;
                 unitName = "ppm";
             }
-            _max = _max / (decimal)_ParentWizard.CalGasFactor;
-            _min = _min / (decimal)_ParentWizard.CalGasFactor;
-            _value = _value / (decimal)_ParentWizard.CalGasFactor;
+            max = max / (decimal)_ParentWizard.CalGasFactor;
+            min = min / (decimal)_ParentWizard.CalGasFactor;
+            value = value / (decimal)_ParentWizard.CalGasFactor;
 
                     
-            label8.Text = _min.ToString () +" - " + _max.ToString() + unitName ;
+            label8.Text = min.ToString () +" - " + max.ToString() + unitName ;
             label4.Text = unitName;
            
             // Maximum, then Minimum, then Value must be set in this order. NumericUpDown throws if
             // Value falls outside the current range.
-            GasPercentUpDown.Maximum = _max ;
-            GasPercentUpDown.Minimum  = _min ;
-            GasPercentUpDown.Value = _value ;
+            GasPercentUpDown.Maximum = max ;
+            GasPercentUpDown.Minimum  = min ;
+            GasPercentUpDown.Value = value ;
 
             // The calibration run displays values with the precision of the selected calibration
             // point.
-            _ParentWizard.CalDisplayDP = _settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].Decimalplaces;
+            _ParentWizard.CalDisplayDP = settings.Sensors[(int)_ParentWizard.Sensor].CalPoints[(int)_ParentWizard.CalType].Decimalplaces;
         }
 
         private void GasPercentUpDown_Validating(object sender, CancelEventArgs e)

@@ -55,24 +55,24 @@ namespace Lorrotro.Products.PGA
         /// </summary>
         private void RefreshControls()
         {
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
             //Refresh prepare sensor tab
-            this.PopulatePrepairSensorPage(_Settings);
+            this.PopulatePrepairSensorPage(settings);
         }
 
         /// <summary>
         /// Refreshes all the sensor controls on the prepair sensor page
         /// </summary>
-        /// <param name="_Settings">Current settings object</param>
-        public void PopulatePrepairSensorPage(PGASettings _Settings)
+        /// <param name="settings">Current settings object</param>
+        public void PopulatePrepairSensorPage(PGASettings settings)
         {
-            // Sensors[0] and Sensors[1] line up with PGASensorID.SENSOR_1 and SENSOR2 as cast in
+            // Sensors[0] and Sensors[1] line up with PGASensorID.SENSOR_1 and SENSOR_2 as cast in
             // the button handlers.
-            if (_Settings.Sensors[0].Enabled)
+            if (settings.Sensors[0].Enabled)
             {
                 this.Sensor1Button.Visible = true;
-                this.Sensor1Button.Text = PGASettings.GetSensorTypeLabel(_Settings.Sensors[0].Type);
+                this.Sensor1Button.Text = PGASettings.GetSensorTypeLabel(settings.Sensors[0].Type);
             }
             else
             {
@@ -80,10 +80,10 @@ namespace Lorrotro.Products.PGA
                 this.Sensor1Button.Text = "Sensor 1";
             }
 
-            if (_Settings.Sensors[1].Enabled)
+            if (settings.Sensors[1].Enabled)
             {
                 this.Sensor2Button.Visible = true;
-                this.Sensor2Button.Text = PGASettings.GetSensorTypeLabel(_Settings.Sensors[1].Type);
+                this.Sensor2Button.Text = PGASettings.GetSensorTypeLabel(settings.Sensors[1].Type);
             }
             else
             {
@@ -299,7 +299,7 @@ namespace Lorrotro.Products.PGA
         private void Sensor1Button_Click(object sender, EventArgs e)
         {
             // Instance of PGA settings
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
             //Toggle buttons
             this.Sensor1Button.BackColor = System.Drawing.Color.LightSteelBlue;
@@ -310,13 +310,13 @@ namespace Lorrotro.Products.PGA
             this.SelectedSensor = PGASensorID.SENSOR_1;
 
             //Populate the panel with selected sensor detals
-            this.PopulateSensorControls(_Settings.Sensors[(int)this.SelectedSensor]);
+            this.PopulateSensorControls(settings.Sensors[(int)this.SelectedSensor]);
         }
 
         private void Sensor2Button_Click(object sender, EventArgs e)
         {
             // Instance of PGA settings
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
             //Toggle buttons
             this.Sensor2Button.BackColor = System.Drawing.Color.LightSteelBlue;
@@ -327,7 +327,7 @@ namespace Lorrotro.Products.PGA
             this.SelectedSensor = PGASensorID.SENSOR_2;
 
             //Populate the panel with selected sensor detals
-            this.PopulateSensorControls(_Settings.Sensors[(int)this.SelectedSensor]);
+            this.PopulateSensorControls(settings.Sensors[(int)this.SelectedSensor]);
         }
 
         #endregion
@@ -341,12 +341,12 @@ namespace Lorrotro.Products.PGA
         private void AlarmHighRadio_CheckedChanged(object sender, EventArgs e)
         {
             // Instance of PGA settings
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
             if (((RadioButton)sender).Checked)
-                _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.HIGH_GOING;
+                settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.HIGH_GOING;
             else
-                _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.LOW_GOING;
+                settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction = PGAAlarmDirection.LOW_GOING;
         }
 
         private void AlarmEnabledCheckBox_CheckedChanged(object sender, EventArgs e)
@@ -381,14 +381,14 @@ namespace Lorrotro.Products.PGA
         /// </summary>
         private void SetControlRanges()
         {
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
-            byte DP = PGASettings.GetUnitDP(_Settings.Sensors[(int)this.SelectedSensor].OutputDomain);
+            byte DP = PGASettings.GetUnitDP(settings.Sensors[(int)this.SelectedSensor].OutputDomain);
 
             // The set-point range follows the sensor's output span. The hysteresis keeps the
             // designer limits of 0 to 500.
-            this.AlarmSetpointUpDown.Maximum = (decimal)_Settings.Sensors[(int)SelectedSensor].OutputMax;
-            this.AlarmSetpointUpDown.Minimum = (decimal)_Settings.Sensors[(int)SelectedSensor].OutputMin;
+            this.AlarmSetpointUpDown.Maximum = (decimal)settings.Sensors[(int)SelectedSensor].OutputMax;
+            this.AlarmSetpointUpDown.Minimum = (decimal)settings.Sensors[(int)SelectedSensor].OutputMin;
             this.AlarmSetpointUpDown.DecimalPlaces = DP;
             // The step is one unit in the last shown decimal place, e.g. DP = 2 gives 1 / 10^2 =
             // 0.01.
@@ -403,7 +403,7 @@ namespace Lorrotro.Products.PGA
         /// </summary>
         private void RefreshAlarm()
         {
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
             //Is selection valid
             if (Enum.IsDefined(typeof(PGAAlarm), (PGAAlarm)this.AlarmListBox.SelectedIndex))
@@ -415,13 +415,13 @@ namespace Lorrotro.Products.PGA
                 this.SetControlRanges();
 
                 //Hilight current mode
-                if (PGAAlarmDirection.HIGH_GOING == _Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction)
+                if (PGAAlarmDirection.HIGH_GOING == settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex].Direction)
                     this.AlarmHighRadio.Checked = true;
                 else
                     this.AlarmLowRadio.Checked = true;
 
                 //Add new alarm details
-                this.SetAlarmControlDataBindings(_Settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex]);
+                this.SetAlarmControlDataBindings(settings.Sensors[(int)this.SelectedSensor].Alarms[this.AlarmListBox.SelectedIndex]);
             }
         }
 
@@ -452,10 +452,10 @@ namespace Lorrotro.Products.PGA
             TimeSpan Timespan = new TimeSpan();
 
             //Instance of PGA settings
-            PGASettings _Settings = PGASettings.GetInstance;
+            PGASettings settings = PGASettings.GetInstance;
 
             // Type of the selected sensor
-            PGASensorType SelectedType = _Settings.Sensors[(int)this.SelectedSensor].Type;
+            PGASensorType SelectedType = settings.Sensors[(int)this.SelectedSensor].Type;
 
             // The steps run in order: write the date, save it on the device, then read everything
             // back. A failure part way leaves the earlier steps done and only shows the error.
@@ -469,7 +469,7 @@ namespace Lorrotro.Products.PGA
                     // ReplaceTimespan is taken as a count of seconds, e.g. 31,536,000 gives 365
                     // days. It must fit in an int.
                     Timespan = new TimeSpan(0, 0, 0,
-                        (int)_Settings.TypeSettings[(int)SelectedType].ReplaceTimespan);
+                        (int)settings.TypeSettings[(int)SelectedType].ReplaceTimespan);
 
                     // The new due date counts from the PC's local clock at the moment of the
                     // reset.
@@ -487,16 +487,16 @@ namespace Lorrotro.Products.PGA
                     // Runs after the re-read, so the buttons and the selected sensor's panel are
                     // rebuilt from what the device now holds.
                     UpdateControl();
-                    this.PopulateSensorControls(_Settings.Sensors[(int)this.SelectedSensor]);
+                    this.PopulateSensorControls(settings.Sensors[(int)this.SelectedSensor]);
                 }
             }
-            catch (Exception Exception)
+            catch (Exception ex)
             {
                 //Go right through exception message chain
-                string ExMessage = Exception.Message;
+                string ExMessage = ex.Message;
 
-                if (Exception.InnerException != null)
-                    ExMessage += "\n" + Exception.InnerException.Message;
+                if (ex.InnerException != null)
+                    ExMessage += "\n" + ex.InnerException.Message;
 
                 MessageBox.Show(ExMessage, "Error!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
