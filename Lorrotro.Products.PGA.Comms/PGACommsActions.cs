@@ -1902,7 +1902,7 @@ namespace Lorrotro.Products.PGA.Comms
 
 		/// <summary>
 		/// When the checksum is valid, the status comes from the reply. A bad checksum throws, so
-		/// the initial SENSING_SENSOR_NO_CAL_POINTS is never returned.
+		/// the initial CAL_UNKNOWN is never returned.
 		/// </summary>
 		public static PGACalStatus ReadCalibrationStatus(PGAPort Port, PGASensorID Sensor)
 		{

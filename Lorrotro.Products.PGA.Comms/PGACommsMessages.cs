@@ -633,14 +633,14 @@ namespace Lorrotro.Products.PGA.Comms
     
         public static uint GetRTCCounterFromDateTimeMessage(string Message)
         {
-           int ExpectedMessageLecnth;
+           int ExpectedMessageLength;
            string Commands = ":FFotr";
 
            // 6 characters before the data + 8 hex characters for the 32-bit counter + 4 checksum
            // characters = 18.
-           ExpectedMessageLecnth = OPTION_READ_DATA_START_INDEX + NO_OF_HEX_CHARS_PER_U32 + CHECKSUM_STRING_LENGTH;
+           ExpectedMessageLength = OPTION_READ_DATA_START_INDEX + NO_OF_HEX_CHARS_PER_U32 + CHECKSUM_STRING_LENGTH;
 
-            if (Message.Length != ExpectedMessageLecnth)
+            if (Message.Length != ExpectedMessageLength)
                 throw new ArgumentException("Incorrect date time reply length.");
 
             if (Message.Substring(0, Commands.Length) != Commands)
@@ -702,7 +702,7 @@ namespace Lorrotro.Products.PGA.Comms
             if (false == Enum.IsDefined(typeof(PGAUserID), UserID))
                 throw new ArgumentException("User ID is not a defined enumeration", "UserID");
 
-            // Values at or above USER_ID_MAX are rejected even when the enum defines them.
+            // Values at or above MAX_USERS are rejected even when the enum defines them.
             if ((int)UserID >= (int)PGAUserID.MAX_USERS)
                 throw new ArgumentException("Invalid user ID", "UserID");
 
@@ -726,7 +726,7 @@ namespace Lorrotro.Products.PGA.Comms
             if ((int)UserID >= (int)PGAUserID.MAX_USERS)
                 throw new ArgumentException("Invalid user ID", "UserID");
 
-            if (Username.Length > (int)PGASettings.MAX_USERNAME_LENGTH)
+            if (Username.Length > PGASettings.MAX_USERNAME_LENGTH)
                 throw new ArgumentException("Username is longer than maximum allowed.");
 
             Message += "FF";
@@ -735,7 +735,7 @@ namespace Lorrotro.Products.PGA.Comms
             Message += "W";
             Message += Converter.HexStringFromByte((Byte)UserID);
             // Prefixing the length lets the reader split the text from the checksum. Because it is
-            // cast to Byte, this depends on USER_NAME_MAX_LENGTH being no more than 255.
+            // cast to Byte, this depends on MAX_USERNAME_LENGTH being no more than 255.
             Message += Converter.HexStringFromByte((Byte)Username.Length);
             Message += Username;
          
@@ -1073,7 +1073,7 @@ namespace Lorrotro.Products.PGA.Comms
 
                 OptionsByte = Converter.ByteFromHexString(Message.Substring(8, 2));
 
-                // PGA_CATALYTIC is rejected as well, even though it is a defined type.
+                // TYPE_MAX is rejected as well, even though it is a defined member.
                 if ((false == Enum.IsDefined(typeof(PGASensorType), (PGASensorType)OptionsByte))
                     || (PGASensorType.TYPE_MAX == (PGASensorType)OptionsByte))
                     throw new ApplicationException("Invalid sensor type.");
@@ -1319,7 +1319,7 @@ namespace Lorrotro.Products.PGA.Comms
 
         /// <summary>
         /// Raw status bytes as sent by the device. Values that are not listed here map to
-        /// PGA_CAL_STAT_UNDEFINED rather than throwing.
+        /// CAL_UNKNOWN rather than throwing.
         /// </summary>
         private enum CalStatByteValidFlagValues : byte { CAL_IDLE = 0, CAL_PENDING = 0x1 , CAL_SUCCESS = 0x02, CAL_TIMEOUT_FAIL = 0x0C, CAL_FAULT_FAIL = 0x14 };
 
@@ -1354,7 +1354,7 @@ namespace Lorrotro.Products.PGA.Comms
                 throw new ApplicationException("Incorrect reply commands");
 
             ReadVal = (CalStatByteValidFlagValues) Converter.ByteFromHexString(Message.Substring(OPTION_READ_DATA_START_INDEX, HEX_PAIR_STRING_LENGTH));
-            switch ((CalStatByteValidFlagValues)ReadVal)
+            switch (ReadVal)
             {
                 case CalStatByteValidFlagValues.CAL_IDLE:
                     RetVal = PGACalStatus.CAL_IDLE;
